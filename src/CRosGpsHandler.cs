@@ -1,0 +1,6 @@
+using RosSharp.RosBridgeClient;
+using RosSharp.RosBridgeClient.MessageTypes.SOLVOTIX;
+
+public class CRosGPSHandler : CRosHandler<SolvotixGPSMessage>
+{
+}

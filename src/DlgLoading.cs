@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using uTools;
+public class DlgLoading : Dialog
+{
+}

@@ -1,0 +1,27 @@
+using ZenFulcrum.EmbeddedBrowser;
+using UnityEngine;
+
+public class NoticePage : MonoBehaviour
+{
+	#region [ Private Variable ]
+
+	[SerializeField]
+	private string							m_strUrl						= string.Empty;
+	#endregion
+
+	#region [ inspector variable ]
+
+	[SerializeField]
+	private Browser m_browser;
+	#endregion
+
+
+	public void Initialize()
+	{
+	}
+
+	public void SetUrl(string strUrl)
+	{
+		m_browser.Url = strUrl;
+	}
+}
