@@ -38,9 +38,9 @@ public class ControllBase
     public void GetControllData(ref byte[] bcommand, ref byte[] bOption, ref byte[] bResult)
     {
         //(LAUNCHER_COMMAND)
-        Array.Copy(BitConverter.GetBytes((short)(byte)GetCommonad<LAUNCHER_COMMAND>()), bcommand, 2); //command;    
+        Array.Copy(BitConverter.GetBytes((short)GetCommonad<LAUNCHER_COMMAND>()), bcommand, 2); //command;    
         bOption = GetOption(); // option
 
-        Array.Copy(BitConverter.GetBytes((byte)ControlResult), 0, bResult, 0, 1); // result
+        Array.Copy(BitConverter.GetBytes((short)(byte)ControlResult), 0, bResult, 0, 1); // result
     }
 }

@@ -24,7 +24,6 @@ public abstract class CommBehavior<MessageType>
     }
 }
 
-public enum LcmHandlerType { Publisher = 0, Subscriber }
     
 [System.Serializable]
 public class LcmHandlerConfig

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Single;
 using System.Runtime.InteropServices;
 using System.Text;
-using SOLVOTIX.KeyLockSys.Wrapper;
 using WebMsg;
 using AssetBundles;
 using System.Diagnostics;

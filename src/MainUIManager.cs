@@ -9,8 +9,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static ExternalData_Manager;
-using static Module.SolvotixData;
 
 public class MainUIManager : Single.MonoSingleton<MainUIManager>
 {

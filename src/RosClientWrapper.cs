@@ -2,7 +2,6 @@ using RosSharp.RosBridgeClient;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum RosHandlerType { Publisher = 0, Subscriber }
 
 [System.Serializable]
 public class RosHandlerConfg

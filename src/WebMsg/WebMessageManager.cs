@@ -463,6 +463,7 @@ namespace WebMsg
                 
                 case WEB_LOGIC_ERROR_TYPE.MODIFY_MAIL_ALREADY_USE:
 
+                case WEB_LOGIC_ERROR_TYPE.SUBSCRIBE_EXPIRE:
                 case WEB_LOGIC_ERROR_TYPE.LOGIN_MAX_COUNT_IS_ZERO:
                 
                 case WEB_LOGIC_ERROR_TYPE.LOGIN_MAX_COUNT_EXCEED_BY_RECOVER:
