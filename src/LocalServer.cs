@@ -20,6 +20,8 @@ public class LocalServer
 
     public void OnStart()
     {
+        m_threadHandler = new Thread(CheckLocalServer);
+        m_threadHandler.Start();
     }
 
     public void OnDisable()

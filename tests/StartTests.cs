@@ -1,5 +1,8 @@
-// J1 start-up through the player's scene.
+// J1 start-up and J14 notice alarm / debug overlay through the player's scene.
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using WebMsg;
 using Xunit;
 
 public class StartTests
@@ -15,5 +18,44 @@ public class StartTests
         Assert.Single(options[OPTION_CATEGORY.EgoVehicle].ListCategortyOption);
         Assert.Contains("[LoginPage/ID]", scene.Screen());
         Assert.False(scene.Dialog(UI_TYPE.SIMULATOR).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WithoutTheOptionListTheLauncherLogsTheMissingFileAndStaysAtOptionConfirm()
+    {
+        using var f = new LauncherFixture(options: null);
+        f.Start();
+        Assert.True(f.Until(() => f.Logged("optionList.byte")));
+        Engine.Run(0.5f);
+        Assert.Equal(LAUNCHER_STATE_TYPE.OPTION_CONFIRM, LauncherManager.instance.lAUNCHER_STATE_TYPE);
+    }
+
+    [Fact]
+    public void WithoutNetworkInfoTheDefaultFileIsWritten()
+    {
+        using var f = new LauncherFixture(networkInfo: false);
+        f.Start(); // the scene wakes up; no frame runs, so the state machine never starts
+        Assert.False(WebNetworkManager.instance.m_loaclServer);
+        Assert.Equal("Connect>false\nip>http://127.0.0.1:8888/", File.ReadAllText(Path.Combine(f.Data, "networkInfo.txt")));
+    }
+
+    [Fact]
+    public void NoticeAlarmFadesOutAndTheDebugOverlayShowsFpsAndMemory()
+    {
+        using var f = new LauncherFixture();
+        var scene = f.Start();
+        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        MainUIManager.instance.NoticeAlarm("Hello");
+        Assert.Contains("m_NoticeText: Hello", scene.Screen());
+        Engine.Run(2.9f);
+        Assert.True(scene.Dialog(UI_TYPE.NOTICEALARM).gameObject.activeSelf);
+        Engine.Run(0.2f);
+        Assert.False(scene.Dialog(UI_TYPE.NOTICEALARM).gameObject.activeSelf);
+
+        var overlay = LauncherManager.instance.m_goDebugConsole.GetComponent<DlgLauncherDebug>();
+        overlay.gameObject.SetActive(true);
+        Engine.Run(5f);
+        Assert.Equal("FPS  :  30", ((Text)SceneBuilder.Get(overlay, "txFPS")).text);
+        Assert.Matches(@"^Memory Usage : \d+ MB$", ((Text)SceneBuilder.Get(overlay, "txtMemoryUsage")).text);
     }
 }
