@@ -21,7 +21,7 @@ public class LauncherFixture : IDisposable
     public bool Quit;
 
     /// <summary>Makes the data folder; options null leaves the cached option list out.</summary>
-    public LauncherFixture(string options = OptionCsv + "10001001,Town,1,1\n", bool networkInfo = true)
+    public LauncherFixture(string options = OptionCsv + "10001001,Town,10001,1\n", bool networkInfo = true)
     {
         Directory.CreateDirectory(Path.Combine(Data, "Version"));
         Directory.CreateDirectory(WebRoot);

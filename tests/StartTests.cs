@@ -10,7 +10,7 @@ public class StartTests
     [Fact]
     public void StartUpLoadsTheCachedOptionsAndShowsTheLoginPage()
     {
-        using var f = new LauncherFixture(LauncherFixture.OptionCsv + "10001001,Town,1,1\n20001001,Sedan,2,0\n");
+        using var f = new LauncherFixture(LauncherFixture.OptionCsv + "10001001,Town,10001,1\n20001001,Sedan,20001,0\n");
         var scene = f.Start();
         Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
         var options = LauncherManager.instance.m_userOptionListData.DicCategortyOption;
