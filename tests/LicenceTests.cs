@@ -46,7 +46,9 @@ public class LicenceTests
             Assert.True(f.Logged("LocalServerInfo Error"));
             Assert.Null(server.Read());
         }
-        finally { Directory.Delete(folder, true); }
+        // Only the file goes: the check threads of earlier scenes still scan the folder, and a folder
+        // removed under their scan would throw on their thread.
+        finally { File.Delete(Path.Combine(folder, "welledor.dbdptmql")); }
     }
 
     [Fact]
