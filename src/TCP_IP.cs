@@ -107,7 +107,7 @@ public class CTCP : CommBehavior<byte[]>
     private void HeaderReceived(IAsyncResult iar)
     {
         Debug.Log("HeaderReceived");
-        if (!tcpSocket.Connected)
+        if (tcpSocket == null || !tcpSocket.Connected)
             return;
 
         SocketError errorCode;
@@ -136,7 +136,7 @@ public class CTCP : CommBehavior<byte[]>
 
     private void BodyReceived(IAsyncResult iar)
     {
-        if (!tcpSocket.Connected)
+        if (tcpSocket == null || !tcpSocket.Connected)
             return;
 
         SocketError errorCode;

@@ -1,0 +1,76 @@
+// J15 TcpTestScript with CTCP against a test listener on 127.0.0.1:13001, J16 LcmTestScript in a scene.
+using System;
+using System.Buffers.Binary;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Log lines of a test without the launcher's scene; Dispose empties the scene.</summary>
+public class LogCapture : IDisposable
+{
+    public readonly List<string> Lines = new List<string>();
+    public readonly List<LogType> Types = new List<LogType>();
+    public LogCapture() { Application.logMessageReceived += OnLog; }
+    void OnLog(string message, string stack, LogType type) { lock (Lines) { Lines.Add(message); Types.Add(type); } }
+    public bool Has(string line) { lock (Lines) return Lines.Contains(line); }
+    public void Dispose() { Application.logMessageReceived -= OnLog; Engine.Clear(); }
+}
+
+public class CommTests
+{
+    static T Field<T>(object owner, string name) =>
+        (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+    [Fact]
+    public void TcpTestScriptSendsItsPacketAndQueuesTheReply()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 13001);
+        listener.Start();
+        using var log = new LogCapture();
+        try
+        {
+            var script = new GameObject("Tcp").AddComponent<TcpTestScript>();
+            var accept = listener.AcceptTcpClientAsync();
+            Assert.True(Engine.RunUntil(() => accept.IsCompleted && log.Has("co_checksocket")));
+            using var client = accept.Result;
+            var stream = client.GetStream();
+
+            // CTCP puts the length before the script's own length-prefixed packet, both as BitConverter writes them here.
+            byte[] packet = new byte[18];
+            stream.ReadExactly(packet);
+            Assert.Equal(14, BinaryPrimitives.ReadInt32LittleEndian(packet));
+            Assert.Equal(10, BinaryPrimitives.ReadInt32LittleEndian(packet.AsSpan(4)));
+            Assert.Equal("{\"test\":1}", Encoding.UTF8.GetString(packet, 8, 10));
+
+            // CTCP reads the length big-endian; the reply comes in pieces.
+            stream.Write(new byte[] { 0, 0 });
+            Thread.Sleep(50);
+            stream.Write(new byte[] { 0, 2, (byte)'o' });
+            Thread.Sleep(50);
+            stream.Write(new byte[] { (byte)'k' });
+            Assert.True(Engine.RunUntil(() => log.Has("CheckSocket Process")));
+            Assert.Single(log.Lines, "PopCommand - messageQueue.Count : 1");
+
+            CTCP tcp = Field<CTCP>(script, "tcp");
+            tcp.Disconnect();
+            Assert.Null(tcp.tcpSocket);
+        }
+        finally { listener.Stop(); }
+    }
+
+    [Fact]
+    public void LcmTestScriptLogsEachTimestampItPublishes()
+    {
+        using var log = new LogCapture();
+        var script = new GameObject("Lcm").AddComponent<LcmTestScript>();
+        for (int i = 0; i < 3; i++) Engine.Tick(1f / 30);
+        Field<CLcmHandler<solvotix.timestamp>>(script, "lcmSubscriber").Disconnect();
+        Assert.Equal(new[] { "Received Data: 1", "Received Data: 2", "Received Data: 3" }, log.Lines);
+    }
+}
