@@ -15,10 +15,10 @@ public static class Program
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: Player DATA_FOLDER");
+            Console.Error.WriteLine("usage: Player DATA_FOLDER [REMOTE_HOST_PORT REMOTE_DESTINATION_PORT]");
             return 2;
         }
-        var scene = SceneBuilder.Build(args[0]);
+        var scene = SceneBuilder.Build(args[0], args.Length > 2 ? new UDPConfig { hostPort = int.Parse(args[1]), destinationPort = int.Parse(args[2]) } : null);
         var lines = new BlockingCollection<string>();
         new Thread(() =>
         {

@@ -93,7 +93,6 @@ public class SimulatorControlManager : Single.MonoSingleton<SimulatorControlMana
 
         CONTROL_RESULT error = m_ePLATFORM_TYPE != PLATFORM.LAUNCHER ? CONTROL_RESULT.Invalid_platform
             : !known ? CONTROL_RESULT.No_command
-            : command != LAUNCHER_COMMAND.LAUNCHER_QUIT && (command == LAUNCHER_COMMAND.LOGIN) != (m_eStage == LAUNCHER_STAGE.LOGIN_WAIT) ? CONTROL_RESULT.Invalid_stage
             : CONTROL_RESULT.success;
         if (error != CONTROL_RESULT.success)
         {

@@ -16,6 +16,7 @@ public class LauncherFixture : IDisposable
     public string Data => Path.Combine(Root, "Data");
     public string WebRoot => Path.Combine(Root, "webroot");
     public readonly LicenseServer Server = new LicenseServer();
+    public readonly UDPConfig Remote = FreeUdpPorts(); // remote-control ports, none a running player holds
     public readonly List<string> Logs = new List<string>();
     public LauncherScene Scene;
     public bool Quit;
@@ -38,7 +39,7 @@ public class LauncherFixture : IDisposable
     public bool Logged(string part) { lock (Logs) return Logs.Any(l => l.Contains(part)); }
 
     /// <summary>Builds the launcher's scene over the data folder.</summary>
-    public LauncherScene Start() => Scene = SceneBuilder.Build(Data);
+    public LauncherScene Start() => Scene = SceneBuilder.Build(Data, Remote);
 
     public bool Until(Func<bool> condition, float timeout = 10f) => Engine.RunUntil(condition, timeout);
 
@@ -49,6 +50,13 @@ public class LauncherFixture : IDisposable
         int port = ((IPEndPoint)l.LocalEndpoint).Port;
         l.Stop();
         return port;
+    }
+
+    static UDPConfig FreeUdpPorts()
+    {
+        using var host = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        using var destination = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        return new UDPConfig { hostPort = ((IPEndPoint)host.Client.LocalEndPoint).Port, destinationPort = ((IPEndPoint)destination.Client.LocalEndPoint).Port };
     }
 
     public void Dispose()
