@@ -77,6 +77,7 @@ public class SimulatorControlManager : Single.MonoSingleton<SimulatorControlMana
         }
         catch (SocketException) { }
         catch (ObjectDisposedException) { }
+        catch (NullReferenceException) { } // closed while the thread was entering Receive
     }
 
     void Update()
