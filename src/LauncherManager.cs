@@ -477,9 +477,12 @@ public class LauncherManager : MonoSingleton<LauncherManager>
             {
                 listpath.Add(Application.dataPath + "/MgeoViewer/MgeoData/" + strVersion + "/" + filename);
                 StartCoroutine(Post(DownLoadProjectURL + item.Key, filename,
-                    "/MgeoViewer/MgeoData/" + strVersion + "/", DownLoadPathFileSave));
-                StartCoroutine(ZipHelper.UnZipFilesAsyc(Application.dataPath + "/MgeoViewer/MgeoData/" + strVersion + "/" + filename,
-                    Application.dataPath + "/MgeoViewer/MgeoData/" + strVersion + "/", null, true, null, null));
+                    "/MgeoViewer/MgeoData/" + strVersion + "/", (data, name, path) =>
+                {
+                    DownLoadPathFileSave(data, name, path);
+                    StartCoroutine(ZipHelper.UnZipFilesAsyc(Application.dataPath + "/MgeoViewer/MgeoData/" + strVersion + "/" + filename,
+                        Application.dataPath + "/MgeoViewer/MgeoData/" + strVersion + "/", null, true, null, null));
+                }));
             }
         }
     }
@@ -575,6 +578,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
             }
             else
             {
+                AssetBundleManager.Initialize();
                 lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.BUNDLE_COMPLETE;
             }
         }

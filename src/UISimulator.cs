@@ -757,7 +757,7 @@ public class UISimulator : Dialog
 
                 strInstallFileName = string.Format("Simulator_{0}_{1}", m_SelectParam.strVersion, "Linux");
                 NetworkManager.Instance.RequestScenarioRunnderVersion(strInstallFileName + ".zip");
-                Single.MonoSingleton<S3Loader>.instance.GetMgeoDataList(strFullVersion);
+                Single.MonoSingleton<S3Loader>.instance.GetMgeoDataList(m_SelectParam.strVersion);
 
                 m_BtnStart.gameObject.SetActive(true);
                 m_BtnDelete.gameObject.SetActive(true);
