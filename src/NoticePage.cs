@@ -18,6 +18,7 @@ public class NoticePage : MonoBehaviour
 
 	public void Initialize()
 	{
+		SetUrl(m_strUrl);
 	}
 
 	public void SetUrl(string strUrl)

@@ -30,7 +30,7 @@ public class VersionItem : MonoBehaviour
         }
         else
         {
-            isInstalled = LauncherManager.instance.SimulatorInstallCheck(strVersion);
+            isInstalled = !string.IsNullOrEmpty(m_InstallVersion) && strVersion.Contains(m_InstallVersion) && LauncherManager.instance.SimulatorInstallCheck(strVersion);
         }
         m_BtnVersion.goDimmed.SetActive(isInstalled);
 
