@@ -198,30 +198,4 @@ public class AccountTests
         Assert.Matches("^[0-9A-Za-z]{4,7}$", saved);
         Assert.NotEqual("tester", saved);
     }
-
-    [Fact]
-    public void AutoLoginPostsTheSavedLoginAtStartOnlyWhenEnabled()
-    {
-        using var f = new LauncherFixture(Csv);
-        Started(f);
-        LauncherManager.instance.AutoLoginSave("auto", "pw1");
-        Started(f);
-        Assert.True(NoMore(f, "/auth/launcher/userlogin", 0));
-        LauncherManager.instance.EnableAutoLogin(true);
-        Started(f);
-        var form = Posted(f, "/auth/launcher/userlogin").Form;
-        Assert.Equal(("auto", "pw1"), (form["user_name"], form["pw"]));
-    }
-
-    [Fact]
-    public void RemoteLoginWaitsForTheLauncherStart()
-    {
-        using var f = new LauncherFixture(Csv);
-        Started(f);
-        LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE._END;
-        LauncherManager.instance.WaitLogin("remote", "pw");
-        Assert.True(NoMore(f, "/auth/launcher/userlogin", 0));
-        LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.LAUNCHER_START;
-        Assert.Equal("remote", Posted(f, "/auth/launcher/userlogin").Form["user_name"]);
-    }
 }

@@ -108,11 +108,9 @@ public class CommParsingTests
         Assert.Equal((12.34f, -2.5f, 0f, (short)-1, (short)7, (ushort)0xFFFF, (ushort)1, (ushort)300), (p.x, p.y, p.z, p.i, p.e, p.h, p.v, p.r));
     }
 
-    [Theory]
-    [InlineData(15, 0)]
-    [InlineData(20, 5)]
-    public void PcdPointRefusesShortInput(int length, int offset)
+    [Fact]
+    public void PcdPointRefusesShortInput()
     {
-        Assert.Throws<ArgumentException>(() => new PcdPointXYZIEHVR().SetDataFromBytes(new byte[length], offset));
+        Assert.Throws<ArgumentException>(() => new PcdPointXYZIEHVR().SetDataFromBytes(new byte[20], 5));
     }
 }

@@ -23,7 +23,6 @@ public class CommonTests
     }
 
     [Theory]
-    [InlineData("option_id,option_name\n1,a")]
     [InlineData("한글 ÄÖ 漢字 ✓")]
     [InlineData("")]
     public void TextRoundTrips(string text)

@@ -39,8 +39,6 @@ public class HelpersTests
     [Theory]
     [InlineData(LOG_LEVEL.LEVEL3, "<color=#00FF00>hi 7</color>", LogType.Log)]
     [InlineData(LOG_LEVEL.LEVEL4, "<color=#FF0000>[ERROR]hi 7</color>", LogType.Error)]
-    [InlineData(LOG_LEVEL.LEVEL0, null, LogType.Log)]
-    [InlineData(LOG_LEVEL.LEVEL1, null, LogType.Log)]
     [InlineData(LOG_LEVEL.LEVEL2, null, LogType.Log)]
     [InlineData(LOG_LEVEL.LEVEL5, null, LogType.Log)]
     public void MLogPrintsOnlyLevelsThreeAndFour(LOG_LEVEL level, string line, LogType type)

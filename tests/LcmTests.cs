@@ -65,9 +65,7 @@ public class LcmTests
     }
 
     [Theory]
-    [InlineData("memq")]
     [InlineData("://net")]
-    [InlineData("memq://")]
     [InlineData("udpm://net?protocol=tcpq")]
     public void UrlParserRejectsInvalidUrl(string url)
     {

@@ -77,20 +77,19 @@ public class LicenceTests
     [Fact]
     public void UsbLoginReadsTheSavedAccountFileAndOpensTheSimulator()
     {
-        using var f = new LauncherFixture(LauncherFixture.OptionCsv + "10001001,Town,10001,1\n");
+        using var f = new LauncherFixture();
         var scene = Started(f);
         var launcher = LauncherManager.instance;
         launcher.KeylokUsbDataRead();
         Assert.Contains("After initial login, you need a simulator and data to run.", scene.Screen());
         Assert.False(scene.Dialog(UI_TYPE.SIMULATOR).gameObject.activeSelf);
 
-        // Behind the check: a logged-in user with an option starts a simulator, which saves the profile.
-        NetworkManager.Instance.userInfo = new UserInfo { userID = "tester", maintenance_time = "2024-01-01 00:00:00" };
-        launcher.SetOption(10001001, 1);
+        // Behind the check: a logged-in user with an option starts a simulator, which saves the profile; then logs out.
+        WebRootData.OpenSimulator("2024-01-01 00:00:00", WebRootData.Town);
         typeof(LauncherManager).GetMethod("SaveProfile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(launcher, new object[] { "Simulator_1.4.0_Linux" });
         Assert.True(File.Exists(Path.Combine(f.Data, "Version", "V2AccountInfo.byte")));
+        launcher.LogoutSuccess();
         NetworkManager.Instance.userInfo = null;
-        launcher.ResetOptions();
 
         launcher.KeylokUsbDataRead();
         Assert.Equal("tester", NetworkManager.Instance.userInfo.userID);

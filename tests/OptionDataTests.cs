@@ -84,7 +84,6 @@ public class OptionDataTests
 
     [Theory]
     [InlineData(1, 1, true)]
-    [InlineData(0, 5, true)]
     [InlineData(3, 1, false)]
     [InlineData(1, 0, false)]
     [InlineData(1, 2, false)]

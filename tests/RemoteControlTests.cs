@@ -11,8 +11,7 @@ using Xunit;
 
 public class RemoteControlTests
 {
-    const string Version = "1.0.230101.1";
-    const string Options = LauncherFixture.OptionCsv + "10001001,Town,10001,0\n"; // category as OptionMainCategory reads it
+    const string Version = "1.0.230101.1", Options = WebRootData.OptionCsv;
 
     class Controller : IDisposable
     {
@@ -46,25 +45,8 @@ public class RemoteControlTests
     {
         f.Start();
         Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
-        NetworkManager.Instance.userInfo = new UserInfo { userIDX = 7, userID = "tester", maintenance_time = "2099-01-01 00:00:00" };
-        LauncherManager.instance.SetOption(10001001, 1);
-        MainUIManager.instance.UIClose(UI_TYPE.MAIN);
-        MainUIManager.instance.UIOpen(UI_TYPE.SIMULATOR);
+        WebRootData.OpenSimulator("2099-01-01 00:00:00", WebRootData.Town);
         Engine.Run(0.5f);
-    }
-
-    /// <summary>An installed version as SimulatorInstallCheck counts it, with a start script that runs for a while.</summary>
-    static string Install(LauncherFixture f, string script = "sleep 30")
-    {
-        var dir = Path.Combine(f.Data, "Project", "Simulator", "Simulator_" + Version + "_Linux");
-        foreach (var sub in new[] { "a", "b", "c" }) Directory.CreateDirectory(Path.Combine(dir, "Simulator_Data", sub));
-        Directory.CreateDirectory(Path.Combine(dir, "Plugins"));
-        File.WriteAllText(Path.Combine(dir, "SimulatorVersion.txt"), Version);
-        File.WriteAllText(Path.Combine(dir, "readme.txt"), "");
-        var exe = Path.Combine(dir, "Simulator.x86_64");
-        File.WriteAllText(exe, "#!/bin/sh\n" + script + "\n");
-        File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        return exe;
     }
 
     [Fact]
@@ -72,9 +54,13 @@ public class RemoteControlTests
     {
         using var f = new LauncherFixture();
         f.Start();
+        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE._END;
         using var c = new Controller(f);
         c.Send(LAUNCHER_COMMAND.LOGIN, "no-slash");
         c.Send(LAUNCHER_COMMAND.LOGIN, "tester/secret");
+        Assert.False(f.Until(() => f.Server.Requests.Any(), 0.5f));
+        LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.LAUNCHER_START;
         Assert.True(f.Until(() => f.Server.Requests.Any()));
         var login = Assert.Single(f.Server.Requests);
         Assert.Equal("/auth/launcher/userlogin", login.Path);
@@ -86,7 +72,7 @@ public class RemoteControlTests
     public void SelectChoosesAnInstalledVersion()
     {
         using var f = new LauncherFixture(Options);
-        Install(f);
+        WebRootData.Install(f.Data, Version);
         LoggedIn(f);
         using var c = new Controller(f);
         c.Send(LAUNCHER_COMMAND.SIMULATOR_SELECT, Version);
@@ -121,8 +107,8 @@ public class RemoteControlTests
     public void ExeStartsTheSimulatorAndTheSocketIsFreeWhileItRuns()
     {
         using var f = new LauncherFixture(Options);
-        var marker = Path.Combine(f.Root, "ran");
-        Install(f, "touch '" + marker + "'; sleep 2");
+        WebRootData.Install(f.Data, Version);
+        var marker = Path.Combine(f.Data, "Project", "Simulator", WebRootData.SimulatorName(Version), "ran");
         LoggedIn(f);
         using var c = new Controller(f);
         c.Send(LAUNCHER_COMMAND.SIMULATOR_SELECT, Version);

@@ -29,7 +29,9 @@ public static class WebRootData
         }
     }
 
-    /// <summary>A zip of (path, text) entries; a path ending in '/' is a folder, a ".x86_64" or ".sh" file is executable.</summary>
+    public static void Put(string webRoot, string key, string text, params string[] hosts) => Put(webRoot, key, Encoding.UTF8.GetBytes(text), hosts);
+
+    /// <summary>A zip of (path, text) entries; a path ending in '/' is a folder, a file whose text starts with "#!" is executable.</summary>
     public static byte[] Zip(params (string path, string text)[] entries)
     {
         var ms = new MemoryStream();
@@ -37,7 +39,7 @@ public static class WebRootData
             foreach (var (path, text) in entries)
             {
                 var entry = zip.CreateEntry(path);
-                if (path.EndsWith(".x86_64") || path.EndsWith(".sh")) entry.ExternalAttributes = Convert.ToInt32("100755", 8) << 16;
+                if (text?.StartsWith("#!") == true) entry.ExternalAttributes = Convert.ToInt32("100755", 8) << 16;
                 if (text != null) using (var w = new StreamWriter(entry.Open())) w.Write(text);
             }
         return ms.ToArray();
@@ -45,11 +47,11 @@ public static class WebRootData
 
     public static string SimulatorName(string version) => "Simulator_" + version + "_Linux";
 
-    /// <summary>A simulator build: three files (the executable a script printing "simulator VERSION ARGS"), two folders, three data folders.</summary>
+    /// <summary>A simulator build: three files (the executable a script that writes "simulator VERSION" to "ran" beside it and runs a second), two folders, three data folders.</summary>
     public static byte[] SimulatorZip(string version)
     {
         var dir = SimulatorName(version) + "/";
-        return Zip((dir + "Simulator.x86_64", "#!/bin/sh\necho simulator " + version + " \"$@\"\n"), (dir + "SimulatorVersion.txt", version),
+        return Zip((dir + "Simulator.x86_64", "#!/bin/sh\necho simulator " + version + " > \"$(dirname \"$0\")/ran\"\nsleep 1\n"), (dir + "SimulatorVersion.txt", version),
             (dir + "UnityPlayer.so", ""), (dir + "lib/", null), (dir + "Simulator_Data/Managed/", null),
             (dir + "Simulator_Data/Plugins/", null), (dir + "Simulator_Data/Resources/", null));
     }
@@ -82,24 +84,24 @@ public static class WebRootData
             + string.Concat(rows.Select(r => $"{r.id},,{r.name},{r.name.ToLower()},https://help.example/{r.name}\n"));
         Put(webRoot, folder + "cldata", Zip(("MapData.csv", Table((Town, "Town"), (City, "City"))),
             ("EgoVehicleData.csv", Table((Sedan, "Sedan"), (Truck, "Truck")))), Bucket, BundleHost);
-        Put(webRoot, folder + "linux", Encoding.UTF8.GetBytes("platform"), Bucket, BundleHost);
-        Put(webRoot, folder + "linux.manifest", Encoding.UTF8.GetBytes("ManifestFileVersion: 0\nAssetBundleManifest:\n  AssetBundleInfos:\n"
-            + string.Concat(BundleNames.Prepend("cldata").Select((n, i) => $"    Info_{i}:\n      Name: {n}\n"))), Bucket, BundleHost);
+        Put(webRoot, folder + "linux", "platform", Bucket, BundleHost);
+        Put(webRoot, folder + "linux.manifest", "ManifestFileVersion: 0\nAssetBundleManifest:\n  AssetBundleInfos:\n"
+            + string.Concat(BundleNames.Prepend("cldata").Select((n, i) => $"    Info_{i}:\n      Name: {n}\n")), Bucket, BundleHost);
         foreach (var name in BundleNames) Put(webRoot, folder + name, Zip((name, name)), Bucket, BundleHost);
     }
 
     /// <summary>Common/Debug/version.txt ("Launcher:VERSION" first, CRLF lines), optionList.csv and the Linux launcher updater zip.</summary>
     public static void Common(string webRoot, string launcherVersion, string optionCsv)
     {
-        Put(webRoot, "Common/Debug/version.txt", Encoding.UTF8.GetBytes("Launcher:" + launcherVersion + "\r\nSimulator:1.0\r\n"));
-        Put(webRoot, "Common/Debug/optionList.csv", Encoding.UTF8.GetBytes(optionCsv));
+        Put(webRoot, "Common/Debug/version.txt", "Launcher:" + launcherVersion + "\r\nSimulator:1.0\r\n");
+        Put(webRoot, "Common/Debug/optionList.csv", optionCsv);
         Put(webRoot, "Asset/LauncherUpdater/Debug/LauncherUpdater_Lin.zip", Zip(("LauncherUpdater.sh", "#!/bin/sh\necho update\n")));
     }
 
-    /// <summary>Behind the licence check: sets what a successful login sets (user info, the given options on), closes MAIN and opens SIMULATOR.</summary>
+    /// <summary>Behind the licence check: sets what a successful login sets (user info with runner key "RK", the given options on), closes MAIN and opens SIMULATOR.</summary>
     public static void OpenSimulator(string maintenanceTime, params string[] optionsOn)
     {
-        NetworkManager.Instance.userInfo = new UserInfo { userIDX = 7, userID = "tester", maintenance_time = maintenanceTime };
+        NetworkManager.Instance.userInfo = new UserInfo { userIDX = 7, userID = "tester", runner_key = "RK", maintenance_time = maintenanceTime };
         foreach (var id in optionsOn) LauncherManager.instance.SetOption(long.Parse(id), 1);
         MainUIManager.instance.UIClose(UI_TYPE.MAIN);
         MainUIManager.instance.UIOpen(UI_TYPE.SIMULATOR);
