@@ -16,7 +16,7 @@ public class HelpersTests
         {
             using var f = new LauncherFixture();
             f.Start();
-            Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+            Assert.True(f.Started());
             var list = SingtonManage.SingletonList;
             Assert.Same(MainUIManager.instance, list[-1]);
             Assert.Equal(Enumerable.Range(0, list.Count - 1), list.Keys.Where(k => k >= 0).OrderBy(k => k));

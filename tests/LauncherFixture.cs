@@ -43,6 +43,9 @@ public class LauncherFixture : IDisposable
 
     public bool Until(Func<bool> condition, float timeout = 10f) => Engine.RunUntil(condition, timeout);
 
+    /// <summary>Runs frames until the launcher's state machine has reached LAUNCHER_START.</summary>
+    public bool Started() => Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START);
+
     public static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);

@@ -11,7 +11,7 @@ public class LicenceTests
     static LauncherScene Started(LauncherFixture f)
     {
         var scene = f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         return scene;
     }
 

@@ -153,7 +153,7 @@ public class OptionDataTests
     {
         using var f = new LauncherFixture(LauncherFixture.OptionCsv + "10101001,Town,10101,1\n60101001,Record,60101,1\n60101002,Replay,60101,3\n");
         f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         LauncherManager launcher = LauncherManager.instance;
 
         launcher.SetOption(60101001, 1);

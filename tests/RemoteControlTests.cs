@@ -44,7 +44,7 @@ public class RemoteControlTests
     static void LoggedIn(LauncherFixture f)
     {
         f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         WebRootData.OpenSimulator("2099-01-01 00:00:00", WebRootData.Town);
         Engine.Run(0.5f);
     }
@@ -54,7 +54,7 @@ public class RemoteControlTests
     {
         using var f = new LauncherFixture();
         f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE._END;
         using var c = new Controller(f);
         c.Send(LAUNCHER_COMMAND.LOGIN, "no-slash");

@@ -30,7 +30,7 @@ public class SimulatorStartTests
     static UISimulator Behind(LauncherFixture f)
     {
         f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         bool listed = false;
         S3Loader.instance.GetObjects(() => listed = true);
         Assert.True(f.Until(() => listed));

@@ -21,7 +21,7 @@ public class SimulatorTests
         WebRootData.Release(f.WebRoot, Later, new DateTime(2025, 1, 2));
         WebRootData.Install(f.Data, Installed);
         var scene = f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         return scene;
     }
 
@@ -148,7 +148,7 @@ public class SimulatorTests
         WebRootData.Common(f.WebRoot, Application.version, WebRootData.OptionCsv);
         f.Start();
         LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.VERSIONFILE_CHECK;
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         Assert.Equal(Application.version, LauncherManager.instance.launcherS3Ver);
         Assert.StartsWith("Launcher:", File.ReadAllText(Path.Combine(f.Data, "Version", "version.txt")));
         Assert.Single(S3Loader.instance.m_ListReleaseVersions);

@@ -12,7 +12,7 @@ public class StartTests
     {
         using var f = new LauncherFixture(LauncherFixture.OptionCsv + "10001001,Town,10001,1\n20001001,Sedan,20001,0\n");
         var scene = f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         var options = LauncherManager.instance.m_userOptionListData.DicCategortyOption;
         Assert.Equal("Town", Assert.Single(options[OPTION_CATEGORY.Map].ListCategortyOption).option_name);
         Assert.Single(options[OPTION_CATEGORY.EgoVehicle].ListCategortyOption);
@@ -44,7 +44,7 @@ public class StartTests
     {
         using var f = new LauncherFixture();
         var scene = f.Start();
-        Assert.True(f.Until(() => LauncherManager.instance.lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.LAUNCHER_START));
+        Assert.True(f.Started());
         MainUIManager.instance.NoticeAlarm("Hello");
         Assert.Contains("m_NoticeText: Hello", scene.Screen());
         Engine.Run(2.9f);
