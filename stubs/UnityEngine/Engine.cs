@@ -28,13 +28,6 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting => Time.realtimeSinceStartup < m_End;
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
@@ -240,12 +233,6 @@ namespace UnityEngine
             foreach (var c in s_Coroutines.Where(c => c.m_Owner == (object)owner && which(c))) c.m_Done = true;
         }
 
-        internal static IEnumerator Delayed(float seconds, Action action)
-        {
-            yield return new WaitForSeconds(seconds);
-            action();
-        }
-
         static void Step(Coroutine c)
         {
             c.m_Wait = null;
@@ -289,7 +276,7 @@ namespace UnityEngine
         static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map, bool root = true)
         {
             var go = new GameObject(root ? source.name + "(Clone)" : source.name);
-            go.m_ActiveSelf = source.m_ActiveSelf; go.tag = source.tag; go.layer = source.layer;
+            go.m_ActiveSelf = source.m_ActiveSelf;
             map[source] = go;
             foreach (var c in source.m_Components) map[c] = go.AddComponent(c.GetType());
             CopyFields(source.transform, go.transform, map);

@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, DontSave = 52 }
 
     public class Object
     {
@@ -19,8 +18,6 @@ namespace UnityEngine
         string m_Name;
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => m_InstanceId;
 
         static bool IsNull(Object o) => o is null || o.m_Destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -35,7 +32,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
         public static Object FindObjectOfType(Type type) => Engine.FindObjects(type, false).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
         public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
@@ -45,8 +41,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
@@ -95,15 +89,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Engine.Hierarchy(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -124,14 +109,12 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
         public override string name { get => m_GameObject?.name; set => m_GameObject.name = value; }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => m_GameObject.SendMessage(methodName, value, options);
     }
@@ -155,8 +138,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_Root == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.Delayed(time, () => Engine.Invoke(this, methodName, null)));
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -180,13 +161,8 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
-        public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        public void SetSiblingIndex(int index) { if (m_Parent == null) return; m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(Math.Min(index, m_Parent.m_Children.Count), this); }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public IEnumerator GetEnumerator() => m_Children.ToList().GetEnumerator();
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
@@ -221,8 +197,7 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
-        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
+        public Vector2 anchoredPosition, sizeDelta, pivot = new Vector2(0.5f, 0.5f);
     }
 
     public class TextAsset : Object
@@ -233,21 +208,10 @@ namespace UnityEngine
     }
 
     public class Sprite : Object { }
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { }
     public class Collider : Component { public bool enabled = true; }
     public class MeshCollider : Collider { }
-    public class BoxCollider : Collider { }
 
     public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute(int min = 3, int max = 3) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

@@ -35,14 +35,11 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { lock (s_Queued) s_Queued.Add(key); }
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKey(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool anyKeyDown => s_Down.Count > 0;
 
         internal static void BeginFrame() { lock (s_Queued) { s_Down.UnionWith(s_Queued); s_Queued.Clear(); } }
         internal static void EndFrame() => s_Down.Clear();
     }
 
-    public enum RuntimePlatform { LinuxPlayer = 13, WindowsPlayer = 2 }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
@@ -52,13 +49,8 @@ namespace UnityEngine
 
         /// <summary>The data folder the player is given.</summary>
         public static string dataPath { get; set; } = Path.GetFullPath("Data");
-        public static string persistentDataPath => dataPath;
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string version { get; set; } = "1.0.0";
         public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>What quitting does after OnApplicationQuit: ends the process (threads included) unless the host replaces it.</summary>
         public static Action quitHandler = () => Environment.Exit(0);
@@ -92,10 +84,9 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+            Screen.width = width; Screen.height = height;
         }
     }
 
@@ -119,6 +110,5 @@ namespace UnityEngine.Profiling
     public static class Profiler
     {
         public static long GetTotalAllocatedMemoryLong() => GC.GetTotalMemory(false);
-        public static long GetTotalReservedMemoryLong() => Environment.WorkingSet;
     }
 }
