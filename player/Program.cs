@@ -2,7 +2,7 @@
 // runs the player loop of the engine stand-in at Application.targetFrameRate and takes the
 // user's input, one command a line, from standard input:
 //   click PATH | type PATH TEXT | choose PATH INDEX | key Return|Escape|Tab | wait SECONDS | screen | quit
-// PATH names a GameObject by the names from its dialog down, e.g. MAIN/SignIn/m_btnLogin.
+// PATH names a GameObject by the names from its dialog down, e.g. MAIN/LoginPage/SignIn/m_btnLogin.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

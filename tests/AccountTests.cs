@@ -9,8 +9,6 @@ using Xunit;
 
 public class AccountTests
 {
-    // option_category is the option ID less its last three digits, as Option.OptionMainCategory reads it.
-    const string Csv = LauncherFixture.OptionCsv + "10001001,Town,10001,1\n";
     const string User = "{\"result\":1,\"data\":{\"userIDX\":7,\"userID\":\"tester\",\"userMail\":\"t@lab.example\",\"userOrganization\":\"Lab\",\"userNation\":\"Korea\",\"conccurentMaxCount\":3,\"lastConnectionTime\":1704164645,\"totalPlayTime\":90061,\"expireTime\":1735689600,\"adminAccount\":0,\"preset_name\":\"Basic\",\"maintenance_time\":\"2099-01-01 00:00:00\",\"session_key\":\"S1\"}}";
     const string Options = "{\"result\":1,\"data\":[{\"ID\":10001001,\"state\":1}]}";
     const string Success = "{\"result\":1}";
@@ -45,7 +43,7 @@ public class AccountTests
     [Fact]
     public void LoginIsRefusedAndASuccessReplyOpensTheSimulator()
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         var s = Started(f);
         s.Run("type MAIN/LoginPage/ID tester");
         s.Run("type MAIN/LoginPage/PW secret");
@@ -68,7 +66,7 @@ public class AccountTests
     [Fact]
     public void ReturnInUIMainSendsNothingWhileAFieldIsEmpty()
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         var s = Started(f);
         s.Find("MAIN/LoginPage/SignIn").GetComponent<DlgLogin>().enabled = false; // it answers Return too, unchecked
         s.Run("type MAIN/LoginPage/ID tester");
@@ -85,7 +83,7 @@ public class AccountTests
     [InlineData(WEB_LOGIC_ERROR_TYPE.USER_NAME_NOT_EXIST, CONTROL_RESULT.ID_error)]
     public void WrongLoginRepliesReportIdOrPasswordErrorsToRemoteControl(WEB_LOGIC_ERROR_TYPE reply, CONTROL_RESULT result)
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         Started(f);
         // as WebNetworkManager handles a reply's result
         Assert.True(WebMessageManager.instance.isLogicError(reply));
@@ -98,7 +96,7 @@ public class AccountTests
     [Fact]
     public void SignUpFiltersTheIdChecksTheFieldsAndPosts()
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         var s = Started(f);
         s.Run("click MAIN/m_btnLoginSignUp");
         Engine.Run(0.1f); // DlgRegister starts filtering at its Start, the page's first frame
@@ -127,7 +125,7 @@ public class AccountTests
     [Fact]
     public void ModifyShowsTheUserInfoPostsTheChangeAndRefreshes()
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         var s = LoggedIn(f);
         s.Run("click SIMULATOR/m_BtnChangeUserInfo");
         Assert.True(Shown(s, "MODIFY"));
@@ -158,7 +156,7 @@ public class AccountTests
     [Fact]
     public void ChangePasswordPostsOnlyEqualPasswords()
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         var s = LoggedIn(f);
         MainUIManager.instance.UIOpen(UI_TYPE.CHANGEPASSWORD); // nothing in src opens it
         s.Run("type CHANGEPASSWORD/m_inputPassword new1");
@@ -178,7 +176,7 @@ public class AccountTests
     [Fact]
     public void LogoutReturnsToLoginResetsOptionsAndReplacesTheAutoLogin()
     {
-        using var f = new LauncherFixture(Csv);
+        using var f = new LauncherFixture();
         var s = LoggedIn(f);
         s.Run("click SIMULATOR/m_BtnLogout");
         var form = Posted(f, "/session/disconnect").Form;
