@@ -63,6 +63,8 @@ public class RosTests
             }
             Assert.NotNull(got);
             check(got);
+            publisher.Reconnect(new RosHandlerConfg(RosHandlerType.Publisher, "/j17", "", "", false) { RosBridgeServerUrl = url, ConnectionTimeout = 5000 });
+            Assert.False(publisher.WriteMessage(message));   // RosMessageOnOff off: nothing is published
         }
         finally
         {

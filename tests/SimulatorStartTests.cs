@@ -154,8 +154,11 @@ public class SimulatorStartTests
         ui.m_BtnScenarioUpload.gameObject.SetActive(true);
         Click(f, "m_BtnScenarioUpload");
         string bucket = Path.Combine(f.WebRoot, WebRootData.Bucket, "SOLVOTIXDefault", "Town");
-        Assert.True(f.Until(() => File.Exists(Path.Combine(bucket, "Sub", "c.json")) && File.ReadAllText(Path.Combine(bucket, "a.json")) == "edited"));
+        Assert.True(f.Until(() => File.Exists(Path.Combine(bucket, "Sub", "c.json")) && Read(Path.Combine(bucket, "a.json")) == "edited"));
     }
+
+    // The stand-in bucket holds a file open while a put writes it.
+    static string Read(string path) { try { return File.ReadAllText(path); } catch (IOException) { return null; } }
 
     // J12: the ScenarioRunner tab downloads and unzips the MGEO viewer; co_MgeoDatadown fetches enabled maps' MGEO data.
     [Fact]

@@ -27,7 +27,8 @@ public class LicenseServer
     {
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        new Thread(Serve) { IsBackground = true }.Start();
+        // Stop may close the listener in the middle of a request: the thread then just ends.
+        new Thread(() => { try { Serve(); } catch (Exception) when (!listener.IsListening) { } }) { IsBackground = true }.Start();
     }
 
     public void Stop() => listener.Close();
