@@ -23,16 +23,6 @@ public class AssetBundleTests : IDisposable
 
     public void Dispose() => Directory.Delete(m_Root, true);
 
-    static List<string> Logs(Action action)
-    {
-        var logs = new List<string>();
-        Application.LogCallback log = (m, s, t) => logs.Add(m);
-        Application.logMessageReceived += log;
-        try { action(); }
-        finally { Application.logMessageReceived -= log; }
-        return logs;
-    }
-
     [Fact]
     public void SimulationOperationIsDoneAtOnce()
     {
@@ -41,7 +31,7 @@ public class AssetBundleTests : IDisposable
         Assert.False(operation.Update());
         Assert.False(operation.MoveNext());
         Assert.Same(asset, operation.GetAsset<TextAsset>());
-        Assert.Null(operation.GetAsset<Sprite>());
+        Assert.Null(operation.GetAsset<AssetBundleManifest>());
     }
 
     [Fact]
@@ -54,9 +44,10 @@ public class AssetBundleTests : IDisposable
         Assert.Equal(new[] { "cldata", "map1.scene" }, AssetBundleManager.AssetBundleManifestObject.GetAllAssetBundles());
 
         File.Delete(m_Bundle + "linux");
-        var logs = Logs(AssetBundleManager.Initialize);
+        using var log = new LogCapture();
+        AssetBundleManager.Initialize();
         Assert.Null(AssetBundleManager.AssetBundleManifestObject);
-        Assert.Contains(logs, m => m.Contains("Not Load Bundle") && m.Contains("linux"));
+        Assert.Contains(log.Lines, m => m.Contains("Not Load Bundle") && m.Contains("linux"));
 
         var operation = new AssetBundleLoadManifestOperation("linux", "AssetBundleManifest", typeof(AssetBundleManifest));
         operation.Update();

@@ -11,13 +11,15 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Log lines of a test without the launcher's scene; Dispose empties the scene.</summary>
+/// <summary>Log lines of a test without the launcher's scene, from its own thread (the player loop's), not
+/// from socket callbacks earlier tests left behind; Dispose empties the scene.</summary>
 public class LogCapture : IDisposable
 {
     public readonly List<string> Lines = new List<string>();
     public readonly List<LogType> Types = new List<LogType>();
+    readonly int m_Thread = Environment.CurrentManagedThreadId;
     public LogCapture() { Application.logMessageReceived += OnLog; }
-    void OnLog(string message, string stack, LogType type) { lock (Lines) { Lines.Add(message); Types.Add(type); } }
+    void OnLog(string message, string stack, LogType type) { if (Environment.CurrentManagedThreadId == m_Thread) lock (Lines) { Lines.Add(message); Types.Add(type); } }
     public bool Has(string line) { lock (Lines) return Lines.Contains(line); }
     public void Dispose() { Application.logMessageReceived -= OnLog; Engine.Clear(); }
 }

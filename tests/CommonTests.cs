@@ -75,6 +75,15 @@ public class CommonTests
     }
 
     [Fact]
+    public void FreeSizeIsOfTheDataFoldersDrive()
+    {
+        string data = UnityEngine.Application.dataPath;
+        UnityEngine.Application.dataPath = "/dev/shm/launcher-data";   // a tmpfs mount inside the root drive
+        try { Assert.Equal(new DriveInfo("/dev/shm").AvailableFreeSpace / 1000000, Single.SystemDefines.CommonFunc.GetDirveFreeSize()); }
+        finally { UnityEngine.Application.dataPath = data; }
+    }
+
+    [Fact]
     public void UnzipReportsProgressThenDone()
     {
         string root = Path.Combine(AppContext.BaseDirectory, "ziptest");

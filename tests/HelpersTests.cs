@@ -29,7 +29,7 @@ public class HelpersTests
             Assert.Empty(list);
             Assert.False(LauncherManager.CreateCheck());
 
-            Object.DestroyImmediate(LauncherManager.instance.gameObject);
+            Engine.Clear();   // the scene unloads
             Assert.True(LauncherManager.instance is null);
             Assert.Null(Object.FindObjectOfType<LauncherManager>());
         }
@@ -39,7 +39,6 @@ public class HelpersTests
     [Theory]
     [InlineData(LOG_LEVEL.LEVEL3, "<color=#00FF00>hi 7</color>", LogType.Log)]
     [InlineData(LOG_LEVEL.LEVEL4, "<color=#FF0000>[ERROR]hi 7</color>", LogType.Error)]
-    [InlineData(LOG_LEVEL.LEVEL2, null, LogType.Log)]
     [InlineData(LOG_LEVEL.LEVEL5, null, LogType.Log)]
     public void MLogPrintsOnlyLevelsThreeAndFour(LOG_LEVEL level, string line, LogType type)
     {

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class OptionDataTests
@@ -120,8 +121,15 @@ public class OptionDataTests
             [OPTION_CATEGORY.Function] = new List<Option> { Opt(60101001, "Record", 1) },
         };
         var manager = new InfoDataManager();
-        IEnumerator init = manager.InitData(options, resources);
-        while (init.MoveNext()) { }
+        // A coroutine while time stands still (as under the licence warning): each step waits a frame's real time.
+        bool done = false;
+        IEnumerator Init() { yield return manager.InitData(options, resources); done = true; }
+        Engine.Clear();
+        Engine.Tick(1f / 30);
+        Time.timeScale = 0;
+        new GameObject("Init").AddComponent<MonoBehaviour>().StartCoroutine(Init());
+        Assert.False(done);
+        Assert.True(Engine.RunUntil(() => done));
 
         Assert.Equal(16, manager.m_dicInfoData.Count);
         Assert.Equal(new[] { 10101001L, 10101002 }, manager.GetAllOptions(OPTION_CATEGORY.Map).Select(x => x.GetDataID()));

@@ -58,6 +58,7 @@ public class SimulatorStartTests
         string profile = File.ReadAllText(Path.Combine(f.Data, "Version", "AccountInfo.byte"));
         Assert.Contains("\"userID\":\"tester\"", profile);
         Assert.Contains("\"option_name\":\"Town\"", profile);
+        Assert.DoesNotContain("OptionValue", profile);   // JsonUtility writes fields, not properties
         Assert.True(f.Until(() => !ui.m_goRunning.activeSelf));
         Assert.False(LauncherManager.instance.SimulatorStartCheck());
 

@@ -94,8 +94,8 @@ public class SimulatorTests
         using var f = new LauncherFixture(WebRootData.OptionCsv);
         WebRootData.Install(f.Data, "1.0.200101.9");
         WebRootData.Install(f.Data, "1.0.190101.8");
+        File.WriteAllText(Path.Combine(f.Data, "PlayerPrefs.json"), "{\"STARTVERSION\":\"" + WebRootData.SimulatorName("1.0.200101.9") + "\"}");   // an earlier run's
         var scene = Start(f);
-        PlayerPrefs.SetString("STARTVERSION", WebRootData.SimulatorName("1.0.200101.9"));
         WebRootData.OpenSimulator(Maintenance);
         Assert.Equal(new[] { "20.0.9" }, scene.Screen().Split('\n').Where(l => l.Contains("(x)") && l.Contains("m_BtnVersion")).Select(l => l.Split('"')[1]));
         var selected = (UISimulator.SimulatorParam)SceneBuilder.Get(scene.Dialog(UI_TYPE.SIMULATOR), "m_SelectParam");
@@ -132,7 +132,7 @@ public class SimulatorTests
         Assert.Contains("\"Version\":\"Asset/Bundle/Debug/" + Newest + "/linux/town.scene\"", File.ReadAllText(bundles + "assetversion"));
         Assert.True(File.Exists(Path.Combine(f.Data, "Project", "Simulator", WebRootData.SimulatorName(Newest), "Simulator.x86_64")));
         Assert.True(LauncherManager.instance.SimulatorInstallCheck(Newest));
-        Assert.Equal(WebRootData.SimulatorName(Newest), PlayerPrefs.GetString("STARTVERSION"));
+        Assert.Contains(WebRootData.SimulatorName(Newest), File.ReadAllText(Path.Combine(f.Data, "PlayerPrefs.json")));   // remembered for the next run
 
         // With the client data loaded, a package item shows its description in the browser.
         scene.Run("click SIMULATOR/m_togglePackgeList");

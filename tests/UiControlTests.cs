@@ -151,12 +151,9 @@ public class UiControlTests
         image.gameObject.AddComponent<ButtonFrame>().ChangeColor(color, baseColor, Press, Select, Highlight);
         Assert.Equal((Color)color, image.color);
 
-        var logs = new List<string>();
-        Application.LogCallback log = (m, s, t) => logs.Add(m);
-        Application.logMessageReceived += log;
-        try { image.gameObject.AddComponent<InputFieldFrame>().ChangeColor(baseColor, baseColor, Press, Select, Highlight); }
-        finally { Application.logMessageReceived -= log; }
-        Assert.Contains("Null Frame", logs);
+        using var log = new LogCapture();
+        image.gameObject.AddComponent<InputFieldFrame>().ChangeColor(baseColor, baseColor, Press, Select, Highlight);
+        Assert.Contains("Null Frame", log.Lines);
         Assert.Equal((Color)color, image.color);
     }
 

@@ -54,7 +54,8 @@ namespace Amazon.S3
                 string file = Path.Combine(Bucket(request.BucketName), request.Key);
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 using (var input = request.InputStream)   // the SDK closes the stream after the upload
-                using (var output = File.Create(file)) input.CopyTo(output);
+                using (var output = File.Create(file + ".upload")) input.CopyTo(output);
+                File.Move(file + ".upload", file, true);   // the object appears whole, as in S3
                 return new PutObjectResponse();
             });
 

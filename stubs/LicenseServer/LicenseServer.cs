@@ -34,24 +34,24 @@ public class LicenseServer
 
     void Serve()
     {
-        while (true)
+        try { while (true) Reply(listener.GetContext()); }
+        catch (Exception) { } // listener closed by Stop, also while replying
+    }
+
+    void Reply(HttpListenerContext ctx)
+    {
+        var request = new Request { Method = ctx.Request.HttpMethod, Path = ctx.Request.Url.AbsolutePath };
+        using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
         {
-            HttpListenerContext ctx;
-            try { ctx = listener.GetContext(); }
-            catch (Exception) { return; } // listener closed by Stop
-            var request = new Request { Method = ctx.Request.HttpMethod, Path = ctx.Request.Url.AbsolutePath };
-            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
-            {
-                var form = HttpUtility.ParseQueryString(reader.ReadToEnd());
-                foreach (string key in form.AllKeys.Where(k => k != null)) request.Form[key] = form[key];
-            }
-            lock (requests) requests.Add(request);
-            Console.WriteLine("{0} {1} {2}", request.Method, request.Path, string.Join("&", request.Form.Select(p => p.Key + "=" + p.Value)));
-            byte[] reply = Encoding.UTF8.GetBytes("{\"result\":1103}");
-            ctx.Response.ContentType = "application/json";
-            ctx.Response.ContentLength64 = reply.Length;
-            ctx.Response.OutputStream.Write(reply, 0, reply.Length);
-            ctx.Response.Close();
+            var form = HttpUtility.ParseQueryString(reader.ReadToEnd());
+            foreach (string key in form.AllKeys.Where(k => k != null)) request.Form[key] = form[key];
         }
+        lock (requests) requests.Add(request);
+        Console.WriteLine("{0} {1} {2}", request.Method, request.Path, string.Join("&", request.Form.Select(p => p.Key + "=" + p.Value)));
+        byte[] reply = Encoding.UTF8.GetBytes("{\"result\":1103}");
+        ctx.Response.ContentType = "application/json";
+        ctx.Response.ContentLength64 = reply.Length;
+        ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+        ctx.Response.Close();
     }
 }

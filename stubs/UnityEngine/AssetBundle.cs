@@ -36,11 +36,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) =>
-            new AssetBundleCreateRequest { assetBundle = LoadFromFile(path), isDone = true };
-
-        public string[] GetAllAssetNames() => m_Entries.Select(e => e.ToLowerInvariant()).ToArray();
-
         public Object LoadAsset(string name, Type type)
         {
             if (m_Manifest != null && type.IsAssignableFrom(typeof(AssetBundleManifest)) && name.Equals("AssetBundleManifest", StringComparison.OrdinalIgnoreCase))
@@ -74,11 +69,6 @@ namespace UnityEngine
     {
         internal string[] m_Bundles;
         public string[] GetAllAssetBundles() => (string[])m_Bundles.Clone();
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
     }
 
     public class AssetBundleRequest : AsyncOperation

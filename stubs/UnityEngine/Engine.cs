@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: lifecycle messages found by name at any visibility,
-// frames, coroutines and yield instructions, deferred destruction, Instantiate and scene loading.
+// frames, coroutines and yield instructions, destruction, Instantiate and scene loading.
 // Engine is this stand-in's own entry point for the host (the player and the tests).
 using System;
 using System.Collections;
@@ -28,13 +28,6 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting => Time.realtimeSinceStartup < m_End;
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
@@ -44,7 +37,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal Func<bool> m_Wait;
         internal bool m_Done;
@@ -54,7 +46,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<(Object obj, float at)> s_Pending = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static int s_Loading;
 
@@ -62,7 +53,7 @@ namespace UnityEngine
         /// root named after its host; a host without a folder is unreachable. From WEB_ROOT by default.</summary>
         public static string WebRoot = Environment.GetEnvironmentVariable("WEB_ROOT");
 
-        /// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, destruction.</summary>
+        /// <summary>Runs one frame of dt seconds: Start, Update, coroutines.</summary>
         public static void Tick(float dt)
         {
             Time.Advance(dt);
@@ -76,8 +67,6 @@ namespace UnityEngine
             foreach (var c in s_Coroutines.ToList())
                 if (!c.m_Done && (c.m_Wait == null || !c.m_Wait())) Step(c);
             s_Coroutines.RemoveAll(c => c.m_Done);
-            foreach (var b in Behaviours().Where(b => b.m_Started && b.m_OnEnabled).ToList()) Invoke(b, "LateUpdate", null);
-            foreach (var p in s_Pending.Where(p => p.at <= Time.time).ToList()) { s_Pending.Remove(p); DestroyNow(p.obj); }
             Input.EndFrame();
         }
 
@@ -105,14 +94,14 @@ namespace UnityEngine
         {
             if (--s_Loading > 0) return;
             foreach (var go in s_Objects.ToList()) foreach (var c in go.m_Components.ToList()) Fill(c, 0);
-            foreach (var go in s_Objects.Where(g => g.transform.parent == null).ToList()) Activate(go, null);
+            foreach (var go in s_Objects.Where(g => g.transform.parent == null).ToList()) Activate(go);
         }
 
         /// <summary>Destroys every object (OnDisable/OnDestroy sent) and resets time: a new, empty scene.</summary>
         public static void Clear()
         {
             foreach (var go in s_Objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
-            s_Objects.Clear(); s_Coroutines.Clear(); s_Pending.Clear();
+            s_Objects.Clear(); s_Coroutines.Clear();
             Time.Reset();
         }
 
@@ -149,10 +138,7 @@ namespace UnityEngine
             return true;
         }
 
-        internal static Dictionary<MonoBehaviour, bool> ActiveStates(GameObject go) =>
-            Hierarchy(go).SelectMany(g => g.m_Components).OfType<MonoBehaviour>().ToDictionary(b => b, b => b.m_OnEnabled);
-
-        internal static void Activate(GameObject go, Dictionary<MonoBehaviour, bool> before)
+        internal static void Activate(GameObject go)
         {
             if (s_Loading > 0) return;
             foreach (var g in Hierarchy(go).ToList())
@@ -173,7 +159,7 @@ namespace UnityEngine
             bool on = b.isActiveAndEnabled;
             if (on == b.m_OnEnabled) return;
             b.m_OnEnabled = on;
-            if (!on && !b.gameObject.activeInHierarchy) StopCoroutines(b, c => true);
+            if (!on && !b.gameObject.activeInHierarchy) StopCoroutines(b);
             Invoke(b, on ? "OnEnable" : "OnDisable", null);
         }
 
@@ -185,12 +171,6 @@ namespace UnityEngine
                 Invoke(b, "Awake", null);
                 Refresh(b);
             }
-        }
-
-        internal static void Destroy(Object obj, float t)
-        {
-            if (obj is null) return;
-            s_Pending.Add((obj, Time.time + t));
         }
 
         internal static void DestroyNow(Object obj)
@@ -210,7 +190,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour b)
                 {
                     if (b.m_OnEnabled) { b.m_OnEnabled = false; Invoke(b, "OnDisable", null); }
-                    StopCoroutines(b, x => true);
+                    StopCoroutines(b);
                     if (b.m_Awoken) Invoke(b, "OnDestroy", null);
                 }
                 c.m_Destroyed = true;
@@ -228,22 +208,16 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { m_Owner = owner, m_Root = routine };
+            var c = new Coroutine { m_Owner = owner };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Step(c);
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var c in s_Coroutines.Where(c => c.m_Owner == (object)owner && which(c))) c.m_Done = true;
-        }
-
-        internal static IEnumerator Delayed(float seconds, Action action)
-        {
-            yield return new WaitForSeconds(seconds);
-            action();
+            foreach (var c in s_Coroutines.Where(c => c.m_Owner == (object)owner)) c.m_Done = true;
         }
 
         static void Step(Coroutine c)
@@ -282,14 +256,14 @@ namespace UnityEngine
             var copy = Clone(source, parent, map);
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList()) CopyFields(pair.Key, pair.Value, map);
             s_Loading--;
-            Activate(copy, null);
+            Activate(copy);
             return original is Component ? map[original] : copy;
         }
 
         static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map, bool root = true)
         {
             var go = new GameObject(root ? source.name + "(Clone)" : source.name);
-            go.m_ActiveSelf = source.m_ActiveSelf; go.tag = source.tag; go.layer = source.layer;
+            go.m_ActiveSelf = source.m_ActiveSelf;
             map[source] = go;
             foreach (var c in source.m_Components) map[c] = go.AddComponent(c.GetType());
             CopyFields(source.transform, go.transform, map);

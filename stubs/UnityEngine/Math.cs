@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's value types: vectors, quaternion, colours, rect, Mathf, Random.
+// Stand-in for the Unity engine's value types: vectors, quaternion, colours, Mathf, Random.
 using System;
 
 namespace UnityEngine
@@ -10,11 +10,9 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -29,14 +27,12 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && v == this;
@@ -62,9 +58,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static Color clear => new Color(0, 0, 0, 0);
         public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
         public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
         public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
@@ -85,30 +78,19 @@ namespace UnityEngine
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
-    [Serializable]
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-    }
-
     public static class Mathf
     {
         public const float PI = (float)Math.PI, Rad2Deg = 180f / PI, Deg2Rad = PI / 180f;
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Round(float f) => (float)Math.Round(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Clamp01(float v) => Math.Clamp(v, 0f, 1f);
         public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float Abs(float f) => Math.Abs(f);
     }
 
     public static class Random
     {
         static readonly System.Random s_Random = new System.Random();
         public static int Range(int min, int max) => s_Random.Next(min, max);
-        public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
-        public static float value => (float)s_Random.NextDouble();
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest m_Request;
-        public UnityWebRequest webRequest => m_Request;
         public override bool isDone => m_Request.isDone;
         public override float progress => isDone ? 1f : m_Request.downloadProgress;
     }

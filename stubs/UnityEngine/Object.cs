@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, DontSave = 52 }
 
     public class Object
     {
@@ -19,8 +18,6 @@ namespace UnityEngine
         string m_Name;
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => m_InstanceId;
 
         static bool IsNull(Object o) => o is null || o.m_Destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -30,23 +27,16 @@ namespace UnityEngine
         public override int GetHashCode() => m_InstanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { }
         public static Object FindObjectOfType(Type type) => Engine.FindObjects(type, false).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
@@ -58,16 +48,14 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)m_Components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value) return;
-            var before = Engine.ActiveStates(this);
             m_ActiveSelf = value;
-            Engine.Activate(this, before);
+            Engine.Activate(this);
         }
 
         public Component AddComponent(Type type)
@@ -92,19 +80,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(c => !c.m_Destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Engine.Hierarchy(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool found = false;
@@ -113,7 +90,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public static GameObject Find(string name) => Engine.s_Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
     }
@@ -124,14 +100,11 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
         public override string name { get => m_GameObject?.name; set => m_GameObject.name = value; }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => m_GameObject.SendMessage(methodName, value, options);
     }
@@ -152,11 +125,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_OnEnabled, m_Started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_Root == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.Delayed(time, () => Engine.Invoke(this, methodName, null)));
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -177,27 +145,18 @@ namespace UnityEngine
             set => m_LocalPosition = m_Parent == null ? value : value - m_Parent.position;
         }
         public Quaternion rotation { get => m_LocalRotation; set => m_LocalRotation = value; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
-        public Transform root => m_Parent == null ? this : m_Parent.root;
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        public void SetSiblingIndex(int index) { if (m_Parent == null) return; m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(Math.Min(index, m_Parent.m_Children.Count), this); }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public IEnumerator GetEnumerator() => m_Children.ToList().GetEnumerator();
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
-            var before = Engine.ActiveStates(gameObject);
             var world = position;
             m_Parent?.m_Children.Remove(this);
             m_Parent = parent;
             parent?.m_Children.Add(this);
             if (worldPositionStays) position = world;
-            Engine.Activate(gameObject, before);
+            Engine.Activate(gameObject);
         }
 
         public Transform Find(string path)
@@ -222,7 +181,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
-        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
     }
 
     public class TextAsset : Object
@@ -232,22 +190,10 @@ namespace UnityEngine
         public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
-    public class Sprite : Object { }
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { }
     public class Collider : Component { public bool enabled = true; }
     public class MeshCollider : Collider { }
-    public class BoxCollider : Collider { }
 
     public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute(int min = 3, int max = 3) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

@@ -14,15 +14,13 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
-            frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, UpArrow = 273, DownArrow = 274 }
@@ -35,14 +33,11 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { lock (s_Queued) s_Queued.Add(key); }
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKey(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool anyKeyDown => s_Down.Count > 0;
 
         internal static void BeginFrame() { lock (s_Queued) { s_Down.UnionWith(s_Queued); s_Queued.Clear(); } }
         internal static void EndFrame() => s_Down.Clear();
     }
 
-    public enum RuntimePlatform { LinuxPlayer = 13, WindowsPlayer = 2 }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
@@ -52,13 +47,8 @@ namespace UnityEngine
 
         /// <summary>The data folder the player is given.</summary>
         public static string dataPath { get; set; } = Path.GetFullPath("Data");
-        public static string persistentDataPath => dataPath;
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string version { get; set; } = "1.0.0";
         public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>What quitting does after OnApplicationQuit: ends the process (threads included) unless the host replaces it.</summary>
         public static Action quitHandler = () => Environment.Exit(0);
@@ -79,11 +69,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Application.Log(message?.ToString() ?? "Null", "", LogType.Log);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Application.Log(message?.ToString(), "", LogType.Warning);
         public static void LogError(object message) => Application.Log(message?.ToString(), "", LogType.Error);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) =>
             Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
     }
@@ -92,10 +79,9 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+            Screen.width = width; Screen.height = height;
         }
     }
 
@@ -119,6 +105,5 @@ namespace UnityEngine.Profiling
     public static class Profiler
     {
         public static long GetTotalAllocatedMemoryLong() => GC.GetTotalMemory(false);
-        public static long GetTotalReservedMemoryLong() => Environment.WorkingSet;
     }
 }

@@ -28,12 +28,12 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public float colorMultiplier;
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = new Color32(255, 255, 255, 255), highlightedColor = new Color32(245, 245, 245, 255),
             pressedColor = new Color32(200, 200, 200, 255), selectedColor = new Color32(245, 245, 245, 255),
-            disabledColor = new Color32(200, 200, 200, 128), colorMultiplier = 1f, fadeDuration = 0.1f,
+            disabledColor = new Color32(200, 200, 200, 128), colorMultiplier = 1f,
         };
     }
 
@@ -50,7 +50,6 @@ namespace UnityEngine.UI
 
         public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
         public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
-        public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; OnSetProperty(); } }
         public bool interactable
         {
             get => m_Interactable;

@@ -1,5 +1,5 @@
 // Stand-in for the uTools tween library: Tweener runs a tween over its duration after its delay
-// (scaled time), as Once, Loop or PingPong; TweenAlpha fades the Graphics under its object and
+// (scaled time), Once or as a Loop; TweenAlpha fades the Graphics under its object and
 // TweenRotation turns its transform. A Once tween samples its end, disables itself and calls onFinished.
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,7 +9,7 @@ namespace uTools
 {
     public abstract class Tweener : MonoBehaviour
     {
-        public enum Style { Once, Loop, PingPong }
+        public enum Style { Once, Loop }
         public Style style = Style.Once;
         public float duration = 1f, delay;
         public readonly UnityEvent onFinished = new UnityEvent();
@@ -35,8 +35,7 @@ namespace uTools
                 onFinished.Invoke();
                 return;
             }
-            t %= style == Style.PingPong ? 2f : 1f;
-            Sample(t > 1f ? 2f - t : t);
+            Sample(t % 1f);
         }
 
         protected abstract void Sample(float factor);
