@@ -27,14 +27,10 @@ namespace UnityEngine
         public override int GetHashCode() => m_InstanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { }
         public static Object FindObjectOfType(Type type) => Engine.FindObjects(type, false).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
     }
 
     public sealed class GameObject : Object
@@ -52,16 +48,14 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)m_Components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value) return;
-            var before = Engine.ActiveStates(this);
             m_ActiveSelf = value;
-            Engine.Activate(this, before);
+            Engine.Activate(this);
         }
 
         public Component AddComponent(Type type)
@@ -86,10 +80,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(c => !c.m_Destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Engine.Hierarchy(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool found = false;
@@ -98,7 +90,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public static GameObject Find(string name) => Engine.s_Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
     }
@@ -113,7 +104,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => m_GameObject.SendMessage(methodName, value, options);
@@ -135,9 +125,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_OnEnabled, m_Started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_Root == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
     }
 
     public class Transform : Component, IEnumerable
@@ -158,22 +145,18 @@ namespace UnityEngine
             set => m_LocalPosition = m_Parent == null ? value : value - m_Parent.position;
         }
         public Quaternion rotation { get => m_LocalRotation; set => m_LocalRotation = value; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToList().GetEnumerator();
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
-            var before = Engine.ActiveStates(gameObject);
             var world = position;
             m_Parent?.m_Children.Remove(this);
             m_Parent = parent;
             parent?.m_Children.Add(this);
             if (worldPositionStays) position = world;
-            Engine.Activate(gameObject, before);
+            Engine.Activate(gameObject);
         }
 
         public Transform Find(string path)
@@ -197,7 +180,7 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition, sizeDelta, pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
     }
 
     public class TextAsset : Object
@@ -207,7 +190,6 @@ namespace UnityEngine
         public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
-    public class Sprite : Object { }
     public class Collider : Component { public bool enabled = true; }
     public class MeshCollider : Collider { }
 

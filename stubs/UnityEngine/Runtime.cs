@@ -14,15 +14,13 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
-            frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, UpArrow = 273, DownArrow = 274 }
@@ -71,11 +69,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Application.Log(message?.ToString() ?? "Null", "", LogType.Log);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Application.Log(message?.ToString(), "", LogType.Warning);
         public static void LogError(object message) => Application.Log(message?.ToString(), "", LogType.Error);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) =>
             Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
     }
