@@ -34,8 +34,9 @@ public class LicenseServer
 
     void Serve()
     {
-        try { while (true) Reply(listener.GetContext()); }
-        catch (Exception) when (!listener.IsListening) { } // closed by Stop, also in the middle of a reply
+        while (listener.IsListening)
+            try { Reply(listener.GetContext()); }
+            catch (Exception) { } // closed by Stop, also in the middle of a reply
     }
 
     void Reply(HttpListenerContext ctx)
