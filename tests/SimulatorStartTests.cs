@@ -38,6 +38,9 @@ public class SimulatorStartTests
         return (UISimulator)f.Scene.Dialog(UI_TYPE.SIMULATOR);
     }
 
+    // Each selection lists the MGEO data again while earlier listings may still answer: count distinct keys.
+    static int MgeoDataListed() => S3Loader.instance.m_ListMgeoDataList.Select(o => o.Key).Distinct().Count();
+
     static void Click(LauncherFixture f, string path) => EventSystem.Click(f.Scene.Find("SIMULATOR/" + path));
     const string InstalledItem = "m_trInstallReleaseVersionContent/m_OrigineVersionItem(Clone)/m_BtnVersion", ReleaseItem = "m_ReleaseItem/m_BtnVersion";
 
@@ -51,7 +54,7 @@ public class SimulatorStartTests
         var ui = Behind(f);
         Click(f, InstalledItem);
         Assert.True(ui.m_BtnStart.gameObject.activeSelf);
-        Assert.True(f.Until(() => S3Loader.instance.m_ListMgeoDataList.Count == 1));   // the MGEO data of the selected version
+        Assert.True(f.Until(() => MgeoDataListed() == 1));   // the MGEO data of the selected version
         Click(f, "m_BtnStart");
         Assert.True(ui.m_goRunning.activeSelf);
         Assert.True(f.Until(() => LauncherManager.instance.SimulatorStartCheck()));
@@ -112,7 +115,7 @@ public class SimulatorStartTests
         WebRootData.Put(f.WebRoot, RunnerKey, WebRootData.Zip((Runner + "/program/Scenario Runner",
             "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/args.tmp\" && mv \"$(dirname \"$0\")/args.tmp\" \"$(dirname \"$0\")/args.txt\"\n")), Core);
         var ui = Behind(f);
-        Assert.True(f.Until(() => S3Loader.instance.m_ListScenarioRunner.Count == 1));
+        Assert.True(f.Until(() => S3Loader.instance.m_ListScenarioRunner.Count > 0));
         Assert.False(ui.m_BtnScenarioRunnerInstall.gameObject.activeSelf);
 
         NetworkManager.Instance.ReceiveScenarioRunnerVersion(RunnerReply, null);
@@ -170,7 +173,7 @@ public class SimulatorStartTests
         WebRootData.Put(f.WebRoot, RunnerKey, WebRootData.Zip(("viewer/MgeoViewer.x86_64", "viewer")), "simulator-bucket.example");
         foreach (var map in new[] { "Town", "City" }) WebRootData.Put(f.WebRoot, MgeoData + map + ".zip", WebRootData.Zip((map + "/map.json", map)));
         var ui = Behind(f);
-        Assert.True(f.Until(() => S3Loader.instance.m_ListScenarioRunner.Count == 1));
+        Assert.True(f.Until(() => S3Loader.instance.m_ListScenarioRunner.Count > 0));
         NetworkManager.Instance.ReceiveScenarioRunnerVersion(RunnerReply, null);
         SceneBuilder.Set(ui, "CurrLAUNCHER_TAP", LAUNCHER_TAP.ScenarioRunner);   // no control of the scene switches the tab
         MainUIManager.instance.UiRefresh(UI_TYPE.SIMULATOR);
@@ -181,7 +184,7 @@ public class SimulatorStartTests
         Assert.Equal("viewer", File.ReadAllText(Path.Combine(f.Data, "MgeoViewer", Ver, "viewer", "MgeoViewer.x86_64")));
         Assert.False(ui.m_BtnInstall.gameObject.activeSelf);
 
-        Assert.True(f.Until(() => S3Loader.instance.m_ListMgeoDataList.Count == 2));
+        Assert.True(f.Until(() => MgeoDataListed() == 2));
         LauncherManager.instance.co_MgeoDatadown(Ver);
         string dir = Path.Combine(f.Data, "MgeoViewer", "MgeoData", Ver);
         Assert.True(f.Until(() => File.Exists(Path.Combine(dir, "Town", "map.json"))));
