@@ -1,6 +1,7 @@
 // The player's side of the scene: runs one user command (click, type, choose, key, wait, screen,
-// quit) and prints the screen: each shown dialog with its texts, fields, toggles and buttons.
+// add, quit) and prints the screen: each shown dialog with its texts, fields, toggles and buttons.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -15,12 +16,13 @@ public class LauncherScene
 
     public Dialog Dialog(UI_TYPE type) => UI.m_ListDialog.Find(d => d.m_UIType == type);
 
-    /// <summary>The GameObject at PATH: a dialog's UI_TYPE, then GameObject names below it.</summary>
+    /// <summary>The GameObject at PATH: a dialog's UI_TYPE, then GameObject names below it (NAME#N: the Nth of that name).</summary>
     public GameObject Find(string path)
     {
-        var parts = path.Split(new[] { '/' }, 2);
-        var root = UI.m_ListDialog.FirstOrDefault(d => d.name == parts[0])?.transform ?? GameObject.Find(parts[0])?.transform;
-        var t = parts.Length == 1 ? root : root?.Find(parts[1]);
+        var parts = path.Split('/');
+        var t = UI.m_ListDialog.FirstOrDefault(d => d.name == parts[0])?.transform ?? GameObject.Find(parts[0])?.transform;
+        foreach (var name in parts.Skip(1).Select(part => part.Split('#')))
+            t = t?.Cast<Transform>().Where(c => c.name == name[0]).ElementAtOrDefault(name.Length > 1 ? int.Parse(name[1]) - 1 : 0);
         if (t == null) throw new ArgumentException("no such object: " + path);
         return t.gameObject;
     }
@@ -40,8 +42,9 @@ public class LauncherScene
                 case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); break;
                 case "wait": return float.Parse(words[1], CultureInfo.InvariantCulture);
                 case "screen": Console.Write(Screen()); break;
+                case "add": new GameObject(words[1], typeof(MainUIManager).Assembly.GetType(words[1]) is Type t && t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract ? t : throw new ArgumentException("no such script: " + words[1])); break;
                 case "quit": return -1;
-                default: Console.WriteLine("commands: click PATH | type PATH TEXT | choose PATH INDEX | key NAME | wait SECONDS | screen | quit"); break;
+                default: Console.WriteLine("commands: click PATH | type PATH TEXT | choose PATH INDEX | key NAME | wait SECONDS | screen | add TYPE | quit"); break;
             }
         }
         catch (Exception ex) when (ex is ArgumentException || ex is IndexOutOfRangeException || ex is FormatException || ex is NullReferenceException)
@@ -64,10 +67,12 @@ public class LauncherScene
 
     static void Print(Transform t, string path, StringBuilder sb)
     {
+        var seen = new Dictionary<string, int>();
         foreach (Transform child in t)
         {
+            var n = seen[child.name] = seen.GetValueOrDefault(child.name) + 1;
             if (!child.gameObject.activeSelf) continue;
-            var p = path + child.name;
+            var p = path + child.name + (n > 1 ? "#" + n : "");
             var go = child.gameObject;
             if (go.GetComponent<InputField>() is InputField field) sb.AppendLine($"  [{p}] = \"{field.text}\"");
             else if (go.GetComponent<Dropdown>() is Dropdown drop) sb.AppendLine($"  [{p}] <{(drop.options.Count > drop.value ? drop.options[drop.value].text : "")}> of {drop.options.Count}");

@@ -1,8 +1,9 @@
 // The player: does the host's part for the launcher's scripts. It builds the launcher's scene,
 // runs the player loop of the engine stand-in at Application.targetFrameRate and takes the
 // user's input, one command a line, from standard input:
-//   click PATH | type PATH TEXT | choose PATH INDEX | key Return|Escape|Tab | wait SECONDS | screen | quit
-// PATH names a GameObject by the names from its dialog down, e.g. MAIN/LoginPage/SignIn/m_btnLogin.
+//   click PATH | type PATH TEXT | choose PATH INDEX | key Return|Escape|Tab | wait SECONDS | screen | add TYPE | quit
+// PATH names a GameObject by the names from its dialog down, e.g. MAIN/LoginPage/SignIn/m_btnLogin;
+// the second and later of same-named siblings are NAME#2, NAME#3. add TYPE puts a script into the scene.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

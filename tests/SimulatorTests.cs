@@ -161,7 +161,7 @@ public class SimulatorTests
     {
         using var f = new LauncherFixture(options: null);
         WebRootData.Common(f.WebRoot, "9.9.9", WebRootData.OptionCsv);
-        File.WriteAllText(Path.Combine(f.Root, "LauncherUpdate.sh"), "echo ran > \"$(dirname \"$0\")/updated\"\n");
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "LauncherUpdate.sh"), Path.Combine(f.Root, "LauncherUpdate.sh"));
         var scene = f.Start();
         LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.VERSIONFILE_CHECK;
         Assert.True(f.Until(() => f.Quit && File.Exists(Path.Combine(f.Root, "updated"))));

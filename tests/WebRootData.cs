@@ -95,7 +95,7 @@ public static class WebRootData
     {
         Put(webRoot, "Common/Debug/version.txt", "Launcher:" + launcherVersion + "\r\nSimulator:1.0\r\n");
         Put(webRoot, "Common/Debug/optionList.csv", optionCsv);
-        Put(webRoot, "Asset/LauncherUpdater/Debug/LauncherUpdater_Lin.zip", Zip(("LauncherUpdater.sh", "#!/bin/sh\necho update\n")));
+        Put(webRoot, "Asset/LauncherUpdater/Debug/LauncherUpdater_Lin.zip", Zip(("LauncherUpdater.sh", "echo ran > \"$(dirname \"$0\")/../../updated\"\n")));
     }
 
     /// <summary>Behind the licence check: sets what a successful login sets (user info with runner key "RK", the given options on), closes MAIN and opens SIMULATOR.</summary>
