@@ -947,7 +947,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
         var now = System.DateTime.Now;
         var PathAddString = string.Empty;
         //옵션 리스트 업데이트
-        if (m_OptionList == null)
+        if (m_OptionList.Count == 0 && !File.Exists(Application.dataPath + PathAddString + OptionCsvPath))
         {
             if (m_keylokDriverWrapper.GetKeyCheckResult() == false)
             {
@@ -1257,7 +1257,10 @@ public class LauncherManager : MonoSingleton<LauncherManager>
             {
                 m_userOptionListData.DicCategortyOption.Add(enCategory, new UserOptionListDataList());
             }
-            m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Add(option);
+            if (!m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Exists(x => x.option_id == option.option_id))
+            {
+                m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Add(option);
+            }
         }
 
         //서버 데이타 동일 내용만 삽입
@@ -1274,7 +1277,10 @@ public class LauncherManager : MonoSingleton<LauncherManager>
             {
                 m_userOptionListData.DicCategortyOption.Add(enCategory, new UserOptionListDataList());
             }
-            m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Add(option);
+            if (!m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Exists(x => x.option_id == option.option_id))
+            {
+                m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Add(option);
+            }
         }
 
         foreach (Option item in optionListDataList.ListCategortyOption)
@@ -1324,7 +1330,10 @@ public class LauncherManager : MonoSingleton<LauncherManager>
                 {
                     m_userOptionListData.DicCategortyOption.Add(enCategory, new UserOptionListDataList());
                 }
-                m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Add(option);
+                if (!m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Exists(x => x.option_id == option.option_id))
+                {
+                    m_userOptionListData.DicCategortyOption[enCategory].ListCategortyOption.Add(option);
+                }
             }
             foreach (LocalServerOption item in options)
             {
@@ -1338,7 +1347,10 @@ public class LauncherManager : MonoSingleton<LauncherManager>
                 {
                     m_userOptionListData.DicCategortyOption.Add(cate, new UserOptionListDataList());
                 }
-                m_userOptionListData.DicCategortyOption[cate].ListCategortyOption.Add(op);
+                if (!m_userOptionListData.DicCategortyOption[cate].ListCategortyOption.Exists(x => x.option_id == op.option_id))
+                {
+                    m_userOptionListData.DicCategortyOption[cate].ListCategortyOption.Add(op);
+                }
             }
             //옵션 셋팅
             foreach (LocalServerOption item in reval.optionList)
@@ -1464,7 +1476,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
 
     public void InstallProject(S3Object s3Object, Action action, Action<float> progressAction)
     {
-        InstallProject(GetSimulatorVersion(DownloadingObject), action, progressAction);
+        InstallProject(GetSimulatorVersion(s3Object), action, progressAction);
     }
 
     public void InstallProject(string strVersion, Action action, Action<float> progressAction)
@@ -1505,12 +1517,13 @@ public class LauncherManager : MonoSingleton<LauncherManager>
                 FileName = "/bin/bash",
                 UseShellExecute = false,
                 Arguments = "\"" + strPath + "\"",
-                RedirectStandardOutput = true,
+                RedirectStandardOutput = false,
                 CreateNoWindow = true
             }
         };
 
         proc.Start();
+        proc.Dispose();
     }
 
     public void ProjectStart(S3Object s3Object)
@@ -1732,6 +1745,11 @@ public class LauncherManager : MonoSingleton<LauncherManager>
         if (!string.IsNullOrEmpty(post.error))
         {
             MLog.Log(LOG_LEVEL.LEVEL4, post.error);
+            //버전, 옵션 다운로드 실패시 캐쉬 옵션으로 진행
+            if (lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.DOWNLOAD_VERSIONING || lAUNCHER_STATE_TYPE == LAUNCHER_STATE_TYPE.DOWNLOAD_OPTIONLISTING)
+            {
+                lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.OPTION_CONFIRM;
+            }
         }
         else
         {
@@ -1742,6 +1760,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
                 action(post.downloadHandler.data);
             }
         }
+        post.Dispose();
     }
 
     public IEnumerator Post(string strUrl, string strName, string strPath, Action<byte[], string, string> action = null, Action<float> progress = null, Action<string> actionEnd = null)
@@ -1768,6 +1787,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
         {
             actionEnd(strName);
         }
+        post.Dispose();
     }
 
     IEnumerator DownloadProgress(UnityWebRequestAsyncOperation operation, Action<float> progress = null)
@@ -1844,6 +1864,9 @@ public class LauncherManager : MonoSingleton<LauncherManager>
         if (!info.Exists)
         {
             info = new DirectoryInfo(ProjectPath + "Simulator/" + string.Format("Simulator_{0}_Window", strVersion));
+        }
+        if (!info.Exists)
+        {
             info = new DirectoryInfo(ProjectPath + "Simulator/" + string.Format("Simulator_{0}_Linux", strVersion));
         }
 #endif

@@ -96,6 +96,8 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
             Prefix = "scenario_runner/" + strPath + "/" + definePlatform + "/"
         };
 
+        m_ListScenarioRunner.Clear();
+
         s3ScenarioRunner.Client.ListObjectsAsync(request, (scenariorunner) =>
         {
             // no exception
@@ -211,6 +213,7 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
             if (res.Exception != null)
             {
                 Debug.Log(string.Format("Exception occurred while requestion bundle list: {0}", res.Exception));
+                action?.Invoke(isNewBundle);
                 return;
             }
 
@@ -270,6 +273,13 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
     {
         string strDebugRelease = GetDefinepath();
 
+        string strWinLin = "Window";
+#if UNITY_STANDALONE_LINUX
+        strWinLin = "Linux";
+#elif UNITY_STANDALONE_WIN
+        strWinLin = "Window";
+#endif
+
         s3OneBuild.Client.ListObjectsV2Async(request, (simulatorObject) =>
         {
             // no exception
@@ -294,7 +304,7 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
 
                             if (ischeckwinlin || tempObject.Key.Split('_').Length <= 3)
                             {
-                                if (tempObject.Key.Contains(strDebugRelease) && tempObject.Key.Contains("Linux"))
+                                if (tempObject.Key.Contains(strDebugRelease) && tempObject.Key.Contains(strWinLin))
                                 {
                                     m_ListReleaseVersions.Add(tempObject);
                                 }
@@ -315,6 +325,10 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
                         action();
 
                 }
+            }
+            else if (action != null)
+            {
+                action();
             }
         });
     }
@@ -378,6 +392,10 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
 
         s3OneBuild.Client.PutObjectAsync(request, (simulatorObject) =>
         {
+            if (simulatorObject.Exception != null)
+            {
+                MainUIManager.instance.NoticeAlarm("Upload failed : " + m_fileName);
+            }
         });
     }
 

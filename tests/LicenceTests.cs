@@ -93,7 +93,7 @@ public class LicenceTests
 
         launcher.KeylokUsbDataRead();
         Assert.Equal("tester", NetworkManager.Instance.userInfo.userID);
-        Assert.Equal(1, launcher.m_userOptionListData.DicCategortyOption[OPTION_CATEGORY.Map].ListCategortyOption[0].OptionValue);
+        Assert.Equal(1, Assert.Single(launcher.m_userOptionListData.DicCategortyOption[OPTION_CATEGORY.Map].ListCategortyOption).OptionValue);   // not appended again
         Assert.True(scene.Dialog(UI_TYPE.SIMULATOR).gameObject.activeSelf);
         Assert.False(scene.Dialog(UI_TYPE.MAIN).gameObject.activeSelf);
     }

@@ -161,6 +161,20 @@ public class SimulatorStartTests
         Assert.True(f.Until(() => File.Exists(Path.Combine(bucket, "Sub", "c.json")) && Read(Path.Combine(bucket, "a.json")) == "edited"));
     }
 
+    // J10: InstallProject unzips the version it is given, downloaded or not.
+    [Fact]
+    public void InstallUnzipsTheGivenVersionsZip()
+    {
+        using var f = Fixture();
+        Behind(f);
+        Directory.CreateDirectory(Path.Combine(f.Data, "Project"));
+        File.WriteAllBytes(Path.Combine(f.Data, "Project", Sim + ".zip"), WebRootData.SimulatorZip(Ver));
+        bool done = false;
+        LauncherManager.instance.InstallProject(new Amazon.S3.Model.S3Object { Key = "Asset/Simulator/Debug/" + Sim + ".zip" }, () => done = true, null);
+        Assert.True(f.Until(() => done));
+        Assert.True(LauncherManager.instance.SimulatorInstallCheck(Ver));
+    }
+
     // The stand-in bucket holds a file open while a put writes it.
     static string Read(string path) { try { return File.ReadAllText(path); } catch (IOException) { return null; } }
 

@@ -21,13 +21,25 @@ public class StartTests
     }
 
     [Fact]
-    public void WithoutTheOptionListTheLauncherLogsTheMissingFileAndStaysAtOptionConfirm()
+    public void WithoutTheOptionListTheLauncherDownloadsItAndStarts()
     {
         using var f = new LauncherFixture(options: null);
+        WebRootData.Common(f.WebRoot, "9.9.9", WebRootData.OptionCsv);
+        File.WriteAllText(Path.Combine(f.Data, "Version", "NotAutoPatch.txt"), "True");   // the user's setting: no launcher update
         f.Start();
-        Assert.True(f.Until(() => f.Logged("optionList.byte")));
-        Engine.Run(0.5f);
-        Assert.Equal(LAUNCHER_STATE_TYPE.OPTION_CONFIRM, LauncherManager.instance.lAUNCHER_STATE_TYPE);
+        Assert.True(f.Started());
+        Assert.Equal(WebRootData.OptionCsv, File.ReadAllText(Path.Combine(f.Data, "Version", "optionList.byte")));
+        Assert.False(f.Logged("FileNotFoundException"));
+    }
+
+    [Fact]
+    public void UpdateRunWhoseVersionFileFailsStartsOnTheCachedOptionList()
+    {
+        using var f = new LauncherFixture();   // the web root has no bucket: every download fails
+        f.Start();
+        LauncherManager.instance.lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.VERSIONFILE_CHECK;
+        Assert.True(f.Started());
+        Assert.Equal("Town", Assert.Single(LauncherManager.instance.m_userOptionListData.DicCategortyOption[OPTION_CATEGORY.Map].ListCategortyOption).option_name);
     }
 
     [Fact]
