@@ -65,15 +65,16 @@ public class CTCP : CommBehavior<byte[]>
             {
                 tcpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             }
-            isConnected = true;
+            isConnected = false;
 
             lock (lockObject)
             {
                 tcpSocket.BeginConnect(destIPEndPoint, (IAsyncResult state) => {
+                    try { tcpSocket.EndConnect(state); } catch (SocketException) { }
                     if (!tcpSocket.Connected)
                     {
                         Debug.Log("연결 실패");
-                        throw new Exception("연결실패");
+                        return;
                     }
 
                     isConnected = true;
@@ -107,53 +108,70 @@ public class CTCP : CommBehavior<byte[]>
     private void HeaderReceived(IAsyncResult iar)
     {
         Debug.Log("HeaderReceived");
-        if (tcpSocket == null || !tcpSocket.Connected)
-            return;
-
-        SocketError errorCode;
-        int transfered = tcpSocket.EndReceive(iar, out errorCode);
-        int received = (int)iar.AsyncState + transfered;
-
-        if (received < headerSize)
+        lock (lockObject)
         {
-            tcpSocket.BeginReceive(headerBuffer, received, headerSize - received, SocketFlags.None, out errorCode, new AsyncCallback(HeaderReceived), received);
-            return;
-        }
+            if (tcpSocket == null || !tcpSocket.Connected)
+                return;
 
-        if (BitConverter.IsLittleEndian)
-            Array.Reverse(headerBuffer);
+            SocketError errorCode;
+            int transfered = tcpSocket.EndReceive(iar, out errorCode);
+            int received = (int)iar.AsyncState + transfered;
 
-        size = BitConverter.ToInt32(headerBuffer, 0);
-        if (size < 0)
-        {
-            Debug.Log("Invalid body size : " + size);
-            Disconnect();
-            return;
+            if (transfered == 0)
+            {
+                Disconnect();
+                return;
+            }
+
+            if (received < headerSize)
+            {
+                tcpSocket.BeginReceive(headerBuffer, received, headerSize - received, SocketFlags.None, out errorCode, new AsyncCallback(HeaderReceived), received);
+                return;
+            }
+
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(headerBuffer);
+
+            size = BitConverter.ToInt32(headerBuffer, 0);
+            if (size < 0)
+            {
+                Debug.Log("Invalid body size : " + size);
+                Disconnect();
+                return;
+            }
+            bodyBuffer = new byte[size];
+            tcpSocket.BeginReceive(bodyBuffer, 0, size, SocketFlags.None, new AsyncCallback(BodyReceived), 0);
         }
-        bodyBuffer = new byte[size];
-        tcpSocket.BeginReceive(bodyBuffer, 0, size, SocketFlags.None, new AsyncCallback(BodyReceived), 0);
     }
 
     private void BodyReceived(IAsyncResult iar)
     {
-        if (tcpSocket == null || !tcpSocket.Connected)
-            return;
-
-        SocketError errorCode;
-        int received = (int)iar.AsyncState;
-        int transfered = tcpSocket.EndReceive(iar, out errorCode);
-        int allRecvSize = transfered + received;
-
-        if (allRecvSize < size)
+        lock (lockObject)
         {
-            int remainSize = size - allRecvSize;
-            tcpSocket.BeginReceive(bodyBuffer, allRecvSize, remainSize, SocketFlags.None, new AsyncCallback(BodyReceived), allRecvSize);
-            return;
-        }
+            if (tcpSocket == null || !tcpSocket.Connected)
+                return;
 
-        OnResponse(bodyBuffer);
-        bodyBuffer = null;
-        BeginReceive();
+            SocketError errorCode;
+            int received = (int)iar.AsyncState;
+            int transfered = tcpSocket.EndReceive(iar, out errorCode);
+            int allRecvSize = transfered + received;
+
+            if (allRecvSize < size)
+            {
+                if (transfered == 0)
+                {
+                    Disconnect();
+                    return;
+                }
+                int remainSize = size - allRecvSize;
+                tcpSocket.BeginReceive(bodyBuffer, allRecvSize, remainSize, SocketFlags.None, new AsyncCallback(BodyReceived), allRecvSize);
+                return;
+            }
+
+            OnResponse(bodyBuffer);
+            bodyBuffer = null;
+            BeginReceive();
+        }
     }
 
     public void BeginReceive()
@@ -221,7 +239,7 @@ public class CTCP : CommBehavior<byte[]>
     {
         byte[] buffer = new byte[msg.Length + headerSize];
 
-        Buffer.BlockCopy(BitConverter.GetBytes(msg.Length), 0, buffer, 0, headerSize);
+        Buffer.BlockCopy(BitConverter.GetBytes(IPAddress.HostToNetworkOrder(msg.Length)), 0, buffer, 0, headerSize);
         Buffer.BlockCopy(msg, 0, buffer, headerSize, msg.Length);
 
         BeginSend(buffer, null);
@@ -234,7 +252,12 @@ public class CTCP : CommBehavior<byte[]>
             if (sendCallback != null)
                 sendCallback((int)iar.AsyncState);
             Debug.Log("End Send");
-            tcpSocket.EndSend(iar);
+            SocketError errorCode;
+            lock (lockObject)
+            {
+                if (tcpSocket != null && tcpSocket.Connected)
+                    tcpSocket.EndSend(iar, out errorCode);
+            }
         }), seq);
     }
 

@@ -42,12 +42,8 @@ public class TcpTestScript : MonoBehaviour
         Debug.Log("TestPacketSend");
         string data = "{\"test\":1}";
         byte[] dataArr = Encoding.UTF8.GetBytes(data);
-        byte[] buffer = new byte[dataArr.Length + 4];
 
-        Buffer.BlockCopy(BitConverter.GetBytes(dataArr.Length), 0, buffer, 0, 4);
-        Buffer.BlockCopy(dataArr, 0, buffer, 4, dataArr.Length);
-
-        tcp.WriteMessage(buffer);
+        tcp.WriteMessage(dataArr);
     }
 
     void CheckSocket()

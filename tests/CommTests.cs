@@ -43,12 +43,11 @@ public class CommTests
             using var client = accept.Result;
             var stream = client.GetStream();
 
-            // CTCP puts the length before the script's own length-prefixed packet, both as BitConverter writes them here.
-            byte[] packet = new byte[18];
+            // CTCP puts the length before the script's text, big-endian as its receive side reads it.
+            byte[] packet = new byte[14];
             stream.ReadExactly(packet);
-            Assert.Equal(14, BinaryPrimitives.ReadInt32LittleEndian(packet));
-            Assert.Equal(10, BinaryPrimitives.ReadInt32LittleEndian(packet.AsSpan(4)));
-            Assert.Equal("{\"test\":1}", Encoding.UTF8.GetString(packet, 8, 10));
+            Assert.Equal(10, BinaryPrimitives.ReadInt32BigEndian(packet));
+            Assert.Equal("{\"test\":1}", Encoding.UTF8.GetString(packet, 4, 10));
 
             // CTCP reads the length big-endian; the reply comes in pieces.
             stream.Write(new byte[] { 0, 0 });
@@ -59,11 +58,28 @@ public class CommTests
             Assert.True(Engine.RunUntil(() => log.Has("CheckSocket Process")));
             Assert.Single(log.Lines, "PopCommand - messageQueue.Count : 1");
 
+            // The peer closes: CTCP lets go of the socket.
+            client.Client.Shutdown(SocketShutdown.Send);
             CTCP tcp = Field<CTCP>(script, "tcp");
-            tcp.Disconnect();
-            Assert.Null(tcp.tcpSocket);
+            Assert.True(Engine.RunUntil(() => tcp.tcpSocket == null, 2));
+            Assert.False(tcp.IsCommConnected());
         }
         finally { listener.Stop(); }
+    }
+
+    [Fact]
+    public void CtcpWithNothingListeningStaysUnconnected()
+    {
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        CTCP tcp = new CTCP();
+        tcp.Connect(new TcpHandlerConfig { destPort = port });
+        Assert.False(tcp.IsCommConnected());
+        Thread.Sleep(200); // the refused connect's callback runs
+        Assert.False(tcp.IsCommConnected());
+        tcp.Disconnect();
     }
 
     [Fact]
