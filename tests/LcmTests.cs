@@ -1,5 +1,6 @@
 using System;
 using System.Buffers.Binary;
+using System.Globalization;
 using System.IO;
 using System.Numerics;
 using LCM.LCM;
@@ -75,11 +76,16 @@ public class LcmTests
     [Fact]
     public void UrlParserReadsNetworkAndSkipsBadPairs()
     {
-        URLParser up = new URLParser("udpm://239.255.76.67:7667?ttl=1&flag&a=b=c&recv=1");
+        URLParser up = new URLParser("udpm://239.255.76.67:7667?ttl=1&flag&a=b=c&recv=1&send=0&rate=0.5");
         Assert.Equal("udpm", up.Get("protocol"));
         Assert.Equal("239.255.76.67:7667", up.Get("network"));
         Assert.Equal(1, up.Get("ttl", 0));
         Assert.True(up.Get("recv", false));
+        Assert.False(up.Get("send", true));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Equal(0.5, up.Get("rate", 0.0)); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Null(up.Get("flag"));
         Assert.Null(up.Get("a"));
 

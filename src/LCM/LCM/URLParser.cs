@@ -92,9 +92,9 @@ namespace LCM.LCM
             {
                 return def;
             }
-            // "1" is accepted as true. Any other text must be a Boolean.Parse literal, such as
-            // true or false in any letter case, or a FormatException is thrown.
-            return val.Equals("1") || Boolean.Parse(val);
+            // "1" is accepted as true and "0" as false. Any other text must be a Boolean.Parse
+            // literal, such as true or false in any letter case, or a FormatException is thrown.
+            return val.Equals("1") || (!val.Equals("0") && Boolean.Parse(val));
         }
 
         public double Get(String key, double def)
@@ -104,7 +104,7 @@ namespace LCM.LCM
             {
                 return def;
             }
-            return Double.Parse(val);
+            return Double.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
     
