@@ -138,7 +138,9 @@ public class CSerial : CommBehavior<byte[]>
 
         try
         {
-            serialPort.Read(_Message, 0, MaxReadCount);
+            byte[] received = new byte[MaxReadCount];
+            Array.Resize(ref received, serialPort.Read(received, 0, MaxReadCount));
+            _Message = received;
         }
         catch (System.TimeoutException)
         {
