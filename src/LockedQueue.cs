@@ -12,8 +12,10 @@ public class LockedQueue<T>
     /// </summary>
     public void Clear()
     {
-
-        _queue.Clear();
+        lock (_queue)
+        {
+            _queue.Clear();
+        }
     }
 
     /// <summary>
