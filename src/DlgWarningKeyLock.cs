@@ -28,6 +28,7 @@ public class DlgWarningKeyLock : Dialog
     #endregion
 
     public float						RemainTime				= 0.0f;
+    private bool						m_bLogoutRequested		= false;
 
 
 	protected override void Update()
@@ -60,8 +61,9 @@ public class DlgWarningKeyLock : Dialog
 		}
 		m_txtTimer.text = string.Format("Logout simulation in {0} seconds", (int)RemainTime);
 
-		if (RemainTime == 0.0f)
+		if (RemainTime == 0.0f && m_bLogoutRequested == false)
 		{
+			m_bLogoutRequested = true;
 			if (LauncherManager.CheckForInternetConnection() == true)
 			{
 				NetworkManager.Instance.RequestLogout();
@@ -84,6 +86,7 @@ public class DlgWarningKeyLock : Dialog
 		m_txtDesc1.text = param.desc1;
 		m_txtDesc2.text = param.desc2;
 		RemainTime = param.timer;
+		m_bLogoutRequested = false;
 	}
 
 	#region [ life cycle ]

@@ -26,6 +26,7 @@ public class InfoDataManager : Single.Singleton<InfoDataManager>
     {
         base.Release();
         m_dicInfoData.Clear();
+        CheckPRINOLIONetwork = false;
     }
 
     #region Check Check Function

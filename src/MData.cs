@@ -181,6 +181,9 @@ public class MMapData : MData
         SensorScale = mapData.SensorScale;
 
         m_StrSubCategory = m_SUB_CATEGORY.ToString();
+
+        ObjectScale = mapData.ObjectScale;
+        MgeoInterval = mapData.MgeoInterval;
     }
 
 
@@ -818,7 +821,7 @@ public class Option
     {
         string src = value.ToString();
         string strCategory = src.Substring(0, src.Length - 4);
-        string strSubCategory = src.Substring(src.Length - 4, src.Length - 3);
+        string strSubCategory = src.Substring(src.Length - 4, 2);
         string strID = src.Substring(src.Length - 2);
 
         int category = int.Parse(strCategory);
@@ -833,7 +836,7 @@ public class Option
         string src = value.ToString();
         src = src.Substring(0, src.Length - 3);
         string strCategory = src.Substring(0, src.Length - 4);
-        string strSubCategory = src.Substring(src.Length - 4, src.Length - 3);
+        string strSubCategory = src.Substring(src.Length - 4, 2);
 
         int subcategory = int.Parse(strSubCategory);
            int category = int.Parse(strCategory);

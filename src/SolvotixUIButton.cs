@@ -1,7 +1,7 @@
 /*
  * A Button that recolours the extra graphics in m_SubGraphic whenever its selection state changes.
  * When set to SCALE it shrinks while pressed, and when set to SELECT it flips m_goSelect on each
- * click. Update compares against the last state seen, so colours change only on transitions, not
+ * click it takes. Update compares against the last state seen, so colours change only on transitions, not
  * every frame.
  */
 using System.Collections.Generic;
@@ -96,7 +96,7 @@ public class SolvotixUIButton : Button
         OnDeselect(eventData);
         base.OnPointerClick(eventData);
 
-        if (ACTION_TYPE == ACTION_TYPE.SELECT)
+        if (ACTION_TYPE == ACTION_TYPE.SELECT && eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
         {
             if (m_goSelect != null)
             {

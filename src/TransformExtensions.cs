@@ -33,7 +33,7 @@ public static class TransformExtensions
 
     public static void SetParentRectEx(this Transform tr, Transform parent, Vector2 localPos)
     {
-        tr.SetParentRectEx(parent, localPos, Vector2.one);
+        tr.SetParentRectEx(parent, localPos, Vector3.one);
     }
 
     public static void SetParentRectEx(this Transform tr, Transform parent, Vector2 localPos, Vector3 localScale)

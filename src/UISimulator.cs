@@ -1089,7 +1089,7 @@ public class UISimulator : Dialog
                 }
                 installing = true;
 
-                bool bCheck = Single.MonoSingleton<LauncherManager>.instance.SimulatorInstallCheck(m_SelectParam.m_s3Object);
+                bool bCheck = Single.MonoSingleton<LauncherManager>.instance.MgeoInstallCheck(m_SelectParam.m_s3Object);
                 m_BtnStart.gameObject.SetActive(bCheck);
                 m_BtnDelete.gameObject.SetActive(bCheck);
                 m_BtnInstall.gameObject.SetActive(!bCheck);

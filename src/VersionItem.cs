@@ -64,7 +64,7 @@ public class VersionItem : MonoBehaviour
         string tempDate = string.Empty;
         if (DateTime.TryParseExact(arrVersion[2], "yyMMdd", null, System.Globalization.DateTimeStyles.None, out dateVersion) == false)
         {
-            if (DateTime.TryParseExact(arrVersion[3], "yyMMdd", null, System.Globalization.DateTimeStyles.None, out dateVersion))
+            if (arrVersion.Length > 3 && DateTime.TryParseExact(arrVersion[3], "yyMMdd", null, System.Globalization.DateTimeStyles.None, out dateVersion))
             {
                 arrVersion[3] = (dateVersion.Year - 2000).ToString();
             }

@@ -72,6 +72,7 @@ public class LicenceTests
         Assert.InRange(warning.RemainTime, 9.3f, 9.7f);
         Assert.Contains("Logout simulation in 9 seconds", scene.Screen());
         Assert.True(f.Until(() => f.Server.Requests.Any(r => r.Path == "/session/disconnect" && r.Form["customer_id"] == "7")));
+        Assert.False(f.Until(() => f.Server.Requests.Count(r => r.Path == "/session/disconnect") > 1, 1f));   // asked once, though refused
     }
 
     [Fact]

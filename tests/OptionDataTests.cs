@@ -54,6 +54,8 @@ public class OptionDataTests
         var bare = CSVReader.ReadCSV("ID,Category,Option Name\n70101001,Standard,Cam\n");
         Assert.Equal(70101001L, MData.LoadData(bare, OPTION_CATEGORY.Map)[0].ID);
         Assert.Throws<KeyNotFoundException>(() => MData.LoadData(bare, OPTION_CATEGORY.Sensor));
+        var scaled = new MMapData((MMapData)MData.LoadData(CSVReader.ReadCSV("ID,Category,Option Name,ObjectScale,MgeoInterval\n10101001,Virtual,Town,2,5\n"), OPTION_CATEGORY.Map)[0]);
+        Assert.Equal((2f, 5f), (scaled.ObjectScale, scaled.MgeoInterval));   // a copy keeps them
     }
 
     [Theory]

@@ -94,12 +94,14 @@ public class SimulatorTests
         using var f = new LauncherFixture(WebRootData.OptionCsv);
         WebRootData.Install(f.Data, "1.0.200101.9");
         WebRootData.Install(f.Data, "1.0.190101.8");
+        WebRootData.Install(f.Data, "1.4.0");   // no date part
         File.WriteAllText(Path.Combine(f.Data, "PlayerPrefs.json"), "{\"STARTVERSION\":\"" + WebRootData.SimulatorName("1.0.200101.9") + "\"}");   // an earlier run's
         var scene = Start(f);
         WebRootData.OpenSimulator(Maintenance);
         Assert.Equal(new[] { "20.0.9" }, scene.Screen().Split('\n').Where(l => l.Contains("(x)") && l.Contains("m_BtnVersion")).Select(l => l.Split('"')[1]));
         var selected = (UISimulator.SimulatorParam)SceneBuilder.Get(scene.Dialog(UI_TYPE.SIMULATOR), "m_SelectParam");
         Assert.Equal("1.0.200101.9", selected.strVersion);
+        Assert.Contains("m_BtnVersion \"4.0\"", scene.Screen());
     }
 
     [Fact]

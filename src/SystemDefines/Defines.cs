@@ -121,7 +121,7 @@ namespace SystemDefines
 
         // 라벨 이름
         public static string UI_EGOVEHICLELABEL = "UI/EgoVehicleLabel";
-        public static Color UI_LABELCOLOR = new Color(254f, 161f, 0f, 1f);
+        public static Color UI_LABELCOLOR = new Color(254f / 255f, 161f / 255f, 0f, 1f);
 
         // 2019.12.05 : 웨더 메뉴에서 쓰이는 정보들 연결
         public enum WheatherMenuType

@@ -19,6 +19,8 @@ namespace UnityEngine.EventSystems
     }
     public class PointerEventData : BaseEventData
     {
+        public enum InputButton { Left, Right, Middle }
+        public InputButton button;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
