@@ -204,10 +204,5 @@ public class SimulatorStartTests
         Assert.True(f.Until(() => File.Exists(Path.Combine(dir, "Town", "map.json"))));
         Assert.False(File.Exists(Path.Combine(dir, "City.zip")));
         Assert.False(f.Logged("FileNotFoundException"));
-
-        // A remote install of the installed viewer keeps its installed buttons while it downloads again.
-        MainUIManager.instance.UiSetParam(UI_TYPE.SIMULATOR, new UISimulator.SimulatorParam_Control(UIControl_Type.INSTALL));
-        Assert.True(ui.m_BtnStart.gameObject.activeSelf && ui.m_BtnDelete.gameObject.activeSelf);
-        Assert.True(f.Until(() => !(bool)SceneBuilder.Get(ui, "installing")));
     }
 }

@@ -180,7 +180,7 @@ public class UiControlTests
         Assert.Same(parent, child.parent);
         Assert.Equal((Vector3.zero, Vector3.one, Vector3.zero), (child.localPosition, child.localScale, child.localRotation.eulerAngles));
 
-        rt.SetParentRectEx(parent, new Vector2(3, 4));
+        rt.SetParentRectEx(parent, new Vector2(3, 4), Vector3.one);
         Assert.Equal((new Vector3(3, 4, 0), new Vector2(3, 4), Vector3.one, Vector3.zero),
             (rt.localPosition, rt.anchoredPosition, rt.localScale, rt.localRotation.eulerAngles));
     }
