@@ -94,9 +94,9 @@ public class DlgModify : Dialog
         m_dropCountry.value = GetIndexByName(m_dropCountry, userInfo.userNation);
         m_inputSimCount.text = userInfo.conccurentMaxCount.ToString();
 
-        DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        startTime = startTime.AddSeconds(userInfo.lastConnectionTime);
-        m_inputLastConnectionTime.text = string.Format("{0}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", startTime.Year, startTime.Month, startTime.Day, startTime.Hour, startTime.Minute, startTime.Second);
+        DateTime lastConnectionTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        lastConnectionTime = lastConnectionTime.AddSeconds(userInfo.lastConnectionTime);
+        m_inputLastConnectionTime.text = string.Format("{0}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", lastConnectionTime.Year, lastConnectionTime.Month, lastConnectionTime.Day, lastConnectionTime.Hour, lastConnectionTime.Minute, lastConnectionTime.Second);
 
         TimeSpan time = TimeSpan.FromSeconds(userInfo.totalPlayTime);
         m_inputTotalPlayTime.text = string.Format("{0:00}:{1:00}:{2:00}", time.Days * 24 + time.Hours, time.Minutes, time.Seconds);

@@ -104,7 +104,7 @@ public class InfoDataManager : Single.Singleton<InfoDataManager>
         List<T> _listMDatas = null;
         if (_listData != null)
         {
-            _listMDatas = _listData.Select(num => (T)num.mData).ToList();
+            _listMDatas = _listData.Select(info => (T)info.mData).ToList();
         }
         return _listMDatas;
     }

@@ -16,11 +16,11 @@ public class LoginControl : ControllBase
         string[] strParam = m_Option.Split('/');
         if (strParam.Length < 2) return;
         
-        string accessKey = strParam[0];
-        string secretKey = strParam[1];
+        string id = strParam[0];
+        string pw = strParam[1];
         
         var launcher = LauncherManager.instance;
-        launcher.WaitLogin(accessKey, secretKey);
+        launcher.WaitLogin(id, pw);
        
     }
 

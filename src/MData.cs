@@ -907,9 +907,9 @@ public class Option
     // ID의 앞자리 일부분을 _ChangeedCATEGORY으로 변경
     public static long GetChangeCategory(long ID, OPTION_CATEGORY _ChangeedCATEGORY)
     {
-        long _CATEGORY = 0;
+        long changedID = 0;
 
-        int subcategory = 0;
+        int category = 0;
 
         OPTION_CATEGORY _ToCategory = _ChangeedCATEGORY;
 
@@ -922,15 +922,15 @@ public class Option
 
             string orignalSubCategory = strToID.Substring(0, strToID.Length - 4);
 
-            subcategory = (int)_ToCategory;
+            category = (int)_ToCategory;
 
-            _CATEGORY = long.Parse(subcategory.ToString() + strToID.Substring(strToID.Length - 4) + strID.Substring(strID.Length - 3));
+            changedID = long.Parse(category.ToString() + strToID.Substring(strToID.Length - 4) + strID.Substring(strID.Length - 3));
         }
         catch (System.Exception exception)
         {
             MLog.Log(LOG_LEVEL.LEVEL1, string.Format("OPTION_CATEGORY Parse Error {0} / {1} ", ID, exception.ToString()));
         }
-        return _CATEGORY;
+        return changedID;
     }
 }
 

@@ -103,11 +103,11 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
             // no exception
             if (scenariorunner.Exception == null)
             {
-                scenariorunner.Response.S3Objects.ForEach(MgeoViewer =>
+                scenariorunner.Response.S3Objects.ForEach(s3Object =>
                 {
-                    if (MgeoViewer.Key.Contains(".zip"))
+                    if (s3Object.Key.Contains(".zip"))
                     {
-                        m_ListScenarioRunner.Add(MgeoViewer);
+                        m_ListScenarioRunner.Add(s3Object);
                     }
                 });
             }
@@ -150,12 +150,12 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
         };
 
         // List objects
-        s3OneBuild.Client.ListObjectsAsync(request, (BundleObject) =>
+        s3OneBuild.Client.ListObjectsAsync(request, (res) =>
         {
             // no exception
-            if (BundleObject.Exception == null)
+            if (res.Exception == null)
             {
-                BundleObject.Response.S3Objects.ForEach(MgeoViewer =>
+                res.Response.S3Objects.ForEach(MgeoViewer =>
                 {
                     if (MgeoViewer.Key.Contains(strWinLin))
                     {
@@ -179,16 +179,16 @@ public class S3Loader : Single.MonoSingleton<S3Loader>
         };
 
         // List objects
-        s3OneBuild.Client.ListObjectsAsync(request, (BundleObject) =>
+        s3OneBuild.Client.ListObjectsAsync(request, (res) =>
         {
             // no exception
-            if (BundleObject.Exception == null)
+            if (res.Exception == null)
             {
-                BundleObject.Response.S3Objects.ForEach(MgeoViewer =>
+                res.Response.S3Objects.ForEach(s3Object =>
                 {
-                    if (MgeoViewer.Key.Contains(".zip"))
+                    if (s3Object.Key.Contains(".zip"))
                     {
-                        m_ListMgeoDataList.Add(MgeoViewer);
+                        m_ListMgeoDataList.Add(s3Object);
                     }
                 });
             }

@@ -81,11 +81,11 @@ public class SimulatorPackageTap : MonoBehaviour
             for (int i = 0; i < addCount; i++)
             {
                 GameObject originItem = GameObject.Instantiate(m_OriginSubItem.gameObject);
-                PackageItem packageList = originItem.GetComponent<PackageItem>();
+                PackageItem packageItem = originItem.GetComponent<PackageItem>();
 
                 originItem.transform.SetParentRectEx(m_trSubContent);
 
-                m_SubItems.Add(packageList);
+                m_SubItems.Add(packageItem);
             }
         }
 

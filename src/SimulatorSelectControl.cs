@@ -52,12 +52,12 @@ public class SimulatorSelectControl : ControllBase
         }
 
         string tmpReleaseVersion = string.Empty;
-        foreach (S3Object obj in S3Loader.instance.m_ListReleaseVersions)
+        foreach (S3Object releaseObject in S3Loader.instance.m_ListReleaseVersions)
         {
-            tmpReleaseVersion = LauncherManager.instance.GetSimulatorVersion(obj);
+            tmpReleaseVersion = LauncherManager.instance.GetSimulatorVersion(releaseObject);
             if (tmpReleaseVersion.Contains(releaseMainMinorBuildDate))
             {                                
-                releaseSimulator = obj;
+                releaseSimulator = releaseObject;
                 break;
             }
         }

@@ -136,12 +136,12 @@ public class UIAssetBundleDownload : Dialog
             if (Single.MonoSingleton<AssetBundleDownloader>.instance.m_reqDownloadList.Count != 0) 
             {
                 AssetVersionData reObject = null;
-                foreach (var reList in Single.MonoSingleton<AssetBundleDownloader>.instance.m_reqDownloadList)
+                foreach (var reData in Single.MonoSingleton<AssetBundleDownloader>.instance.m_reqDownloadList)
                 {
-                    string reKey = reList.Key.Split('.')[0];
+                    string reKey = reData.Key.Split('.')[0];
                     if (runderKey.Equals(reKey))
                     {
-                        reObject = reList;
+                        reObject = reData;
                         break;
                     }
                 }

@@ -644,10 +644,10 @@ public class UISimulator : Dialog
             items[i].gameObject.SetActive(false);
         }
 
-        var htelper = versionList.Count - 1;
+        var lastIndex = versionList.Count - 1;
         for (int i = 0; i < versionList.Count; i++)
         {
-            items[i].SetVersion(versionList[htelper - i], CurrLAUNCHER_TAP);
+            items[i].SetVersion(versionList[lastIndex - i], CurrLAUNCHER_TAP);
         }
     }
 
