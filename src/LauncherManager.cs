@@ -50,9 +50,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
     const string strAutoLoginFile = "autologin.json";
    
     public string userVersionType = string.Empty;
-    public string 
-        
-        ProjectPath = string.Empty;
+    public string ProjectPath = string.Empty;
     private string ID = string.Empty;
     private string PW = string.Empty;
 
@@ -203,8 +201,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
         if (PlayerPrefs.GetInt("UpdaterDelete", 0) == 0)
         {
             PlayerPrefs.SetInt("UpdaterDelete", 1);
-            var PathAddString = string.Empty;
-            DirectoryInfo di = new DirectoryInfo(Application.dataPath + PathAddString + LauncherUpdaterFolderPath);
+            DirectoryInfo di = new DirectoryInfo(Application.dataPath + LauncherUpdaterFolderPath);
             if (di.Exists)
             {
                 di.Delete(true);
@@ -277,8 +274,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
     public void VersionCheck()
     {
         //폴더 생성
-        var PathAddString = string.Empty;
-        DirectoryInfo di = new DirectoryInfo(Application.dataPath + PathAddString + VersionFolerPath);
+        DirectoryInfo di = new DirectoryInfo(Application.dataPath + VersionFolerPath);
         if (!di.Exists)
         {
             di.Create();
@@ -293,7 +289,6 @@ public class LauncherManager : MonoSingleton<LauncherManager>
     /// <param name="data">다운로드 데이타</param>
     private void VersionCheckDown(byte[] data)
     {
-        var PathAddString = string.Empty;
         var VersionArrayInfo = Encoding.UTF8.GetString(data).Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
         if (VersionArrayInfo.Length > 0)
         {
@@ -303,7 +298,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
                 launcherS3Ver = IDArray[1];
             }
         }
-        File.WriteAllBytes(Application.dataPath + PathAddString + VersionTxtPath, data);
+        File.WriteAllBytes(Application.dataPath + VersionTxtPath, data);
         lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.DOWNLOAD_CLIENTDATA;
     }
 
@@ -313,9 +308,8 @@ public class LauncherManager : MonoSingleton<LauncherManager>
     /// <param name="data">다운로드 데이타</param>
     private void LauncherVersionCheckDown(byte[] data)
     {
-        var PathAddString = string.Empty;
         LinuxPermissionSet();
-        var path = Application.dataPath + PathAddString + LauncherUpdaterFolderPath;
+        var path = Application.dataPath + LauncherUpdaterFolderPath;
         File.WriteAllBytes(path + ".zip", data);
 
         DirectoryInfo di = new DirectoryInfo(path);
@@ -337,31 +331,29 @@ public class LauncherManager : MonoSingleton<LauncherManager>
     void VersionConfirm()
     {
         var now = System.DateTime.Now;
-        var PathAddString = string.Empty;
         var currentVersion = Application.version;
         MLog.Log(LOG_LEVEL.LEVEL0, "Current Launcherversion : " + currentVersion);
         MLog.Log(LOG_LEVEL.LEVEL0, "S3 LauncherVersion : " + launcherS3Ver);
-        if (!File.Exists(Application.dataPath + PathAddString + NotAutoPatchTxtPath))
+        if (!File.Exists(Application.dataPath + NotAutoPatchTxtPath))
         {
-           var WriteData =  File.CreateText(Application.dataPath + PathAddString + NotAutoPatchTxtPath);
+           var WriteData =  File.CreateText(Application.dataPath + NotAutoPatchTxtPath);
             WriteData.Write(false.ToString());
             WriteData.Close();
         }
-        if (!File.Exists(Application.dataPath + PathAddString + NotRunnerPatchTxtPath))
+        if (!File.Exists(Application.dataPath + NotRunnerPatchTxtPath))
         {
-            var WriteData = File.CreateText(Application.dataPath + PathAddString + NotRunnerPatchTxtPath);
+            var WriteData = File.CreateText(Application.dataPath + NotRunnerPatchTxtPath);
             WriteData.Write(false.ToString());
             WriteData.Close();
         }
         //자동패치가 적용 됬을때 
-        var strinfo = File.ReadAllLines(Application.dataPath + PathAddString + NotAutoPatchTxtPath);
+        var strinfo = File.ReadAllLines(Application.dataPath + NotAutoPatchTxtPath);
         var Check = false;
         bool.TryParse(strinfo[0],out Check);
         if (Check==false && currentVersion.Equals(launcherS3Ver) == false)
         {
             MainUIManager.instance.UIOpen(UI_TYPE.NEWLAUNCHERDOWN);
-            PathAddString = string.Empty;
-            DirectoryInfo di = new DirectoryInfo(Application.dataPath + PathAddString + LauncherUpdaterFolderPath);
+            DirectoryInfo di = new DirectoryInfo(Application.dataPath + LauncherUpdaterFolderPath);
             if (!di.Exists)
             {
                 lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.LAUNCHER_UPDATEDOWNLOAD;
@@ -381,8 +373,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
 
     public bool GetRunnerPatchState()
     {
-        var PathAddString = string.Empty;
-        var strinfo = File.ReadAllLines(Application.dataPath + PathAddString + NotRunnerPatchTxtPath);
+        var strinfo = File.ReadAllLines(Application.dataPath + NotRunnerPatchTxtPath);
         var Check = false;
         bool.TryParse(strinfo[0], out Check);
         return Check;
@@ -405,10 +396,10 @@ public class LauncherManager : MonoSingleton<LauncherManager>
             return;
         }
         lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.DOWNLOAD_CLIENTDATAING;
-        S3Loader.instance.GetObjects(new Action(() =>
+        S3Loader.instance.GetObjects(() =>
         {
             lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.VERSION_CONFIRM;
-        }));
+        });
     }
 
     /// <summary>
@@ -423,11 +414,11 @@ public class LauncherManager : MonoSingleton<LauncherManager>
         }
 
         m_bRefreshListRequest = true;
-        S3Loader.instance.GetObjects(new Action(() =>
+        S3Loader.instance.GetObjects(() =>
         {
             m_bRefreshListRequest = false;
             NetworkManager.Instance.VersionPresetTest(NetworkManager.Instance.userInfo.userIDX.ToString());
-        }));
+        });
     }
     public void DownLoadPathFileSave(byte[] data, string strName, string strPath)
     {
@@ -996,12 +987,11 @@ public class LauncherManager : MonoSingleton<LauncherManager>
     /// <param name="data"></param>
     private void OptionListDown(byte[] data)
     {
-        var PathAddString = string.Empty;
         var strBundleInfo = ZipHelper.ByteToString(data);
         m_OptionList = CSVReader.ReadCSV(strBundleInfo);
         //메모리에는 read으로 리스트를 정리하고 다운로드 내용은 바로 바이트 파일로 바꾸어 준다
         var convertdata = ZipHelper.StringToByte(strBundleInfo);
-        File.WriteAllBytes(Application.dataPath + PathAddString + OptionCsvPath, convertdata);
+        File.WriteAllBytes(Application.dataPath + OptionCsvPath, convertdata);
         lAUNCHER_STATE_TYPE = LAUNCHER_STATE_TYPE.OPTION_CONFIRM;
     }
     static bool checkConnection = false;
@@ -1481,8 +1471,7 @@ public class LauncherManager : MonoSingleton<LauncherManager>
 
     public void InstallProject(string strVersion, Action action, Action<float> progressAction)
     {
-        var path = string.Empty;
-        path = Application.dataPath + "/Project/";
+        var path = Application.dataPath + "/Project/";
 
         string temp_path = path;
         temp_path += strVersion;
@@ -1987,7 +1976,6 @@ public class LauncherManager : MonoSingleton<LauncherManager>
             listServerSimulatorVersion.Add(GetSimulatorVersion(GetSimulatorVersion(listServerVersion[i])));
         }
 
-        var PathAddString = string.Empty;
         DirectoryInfo info = new DirectoryInfo(ProjectPath + "Simulator/");
         if (!info.Exists)
         {

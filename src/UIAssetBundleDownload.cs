@@ -87,8 +87,8 @@ public class UIAssetBundleDownload : Dialog
                 downItem.strUnzipPath = s3FileDownloadParam.strDownPath;
             }
             downItem.DownLoad = LauncherManager.instance.Post(s3FileDownloadParam.strS3Path + item.Key, keyName,"/ScenarioRunner/"
-                , new Action<byte[], string, string>(LauncherManager.instance.DownLoadPathFileSave)
-                , new Action<float>(this.DownProgress));
+                , LauncherManager.instance.DownLoadPathFileSave
+                , DownProgress);
             downItems.Add(downItem);
         }
 
@@ -101,7 +101,7 @@ public class UIAssetBundleDownload : Dialog
             if (!string.IsNullOrEmpty(downItems[i].strDownPath))
             {
                 m_txFileName.text = "File Unzip ing...";
-                yield return (StartCoroutine(ZipHelper.UnZipFilesAsyc(downItems[i].strDownPath, downItems[i].strUnzipPath, null,true, new Action<float>(this.DownProgress))));
+                yield return (StartCoroutine(ZipHelper.UnZipFilesAsyc(downItems[i].strDownPath, downItems[i].strUnzipPath, null,true, DownProgress)));
             }
         }
         s3FileDownloadParam.action.Invoke();
@@ -154,9 +154,9 @@ public class UIAssetBundleDownload : Dialog
             downItem.Check = false;
             downItem.strName = keyName;
             downItem.DownLoad = LauncherManager.instance.Postprogress(DownLoadProjectURL + item.m_Bundle.Key, keyName, LauncherManager.instance.NewBundlePath
-                , new Action<byte[], string, string>(LauncherManager.instance.DownLoadPathFileSave)
-                , new System.Action<string, float>(DownCheck)
-                , new Action<string>(EndPoint));
+                , LauncherManager.instance.DownLoadPathFileSave
+                , DownCheck
+                , EndPoint);
             downItems.Add(downItem);
 
         }

@@ -632,7 +632,7 @@ public class UISimulator : Dialog
         {
             for (int i = 0; i < count; i++)
             {
-                GameObject Go = Instantiate(m_OrigineVersionItem.gameObject) as GameObject;
+                GameObject Go = Instantiate(m_OrigineVersionItem.gameObject);
                 Go.transform.SetParentRectEx(trContent);
                 Component cmp = Go.GetComponent(typeof(VersionItem));
                 items.Add((VersionItem)cmp);
@@ -660,7 +660,7 @@ public class UISimulator : Dialog
         {
             for (int i = 0; i < count; i++)
             {
-                GameObject Go = Instantiate(m_OrigineVersionItem.gameObject) as GameObject;
+                GameObject Go = Instantiate(m_OrigineVersionItem.gameObject);
                 Go.transform.SetParentRectEx(trContent);
                 Component cmp = Go.GetComponent(typeof(VersionItem));
                 items.Add((VersionItem)cmp);
@@ -717,8 +717,7 @@ public class UISimulator : Dialog
 
         if (_param.GetType().Name.Equals("SimulatorParam"))
         {
-            SimulatorParam _param2 = _param as SimulatorParam;
-            m_SelectParam = _param2;
+            m_SelectParam = _param as SimulatorParam;
             CheckScenarioRunner();
 
             string strFullVersion = string.Empty;
