@@ -280,7 +280,7 @@ public class InfoDataManager : Single.Singleton<InfoDataManager>
         var OptionList = _userOptionListData.GetEnumerator();
 
         //option Initialize
-        for (int i = 1; i < 17; i++)
+        for (int i = 1; i < (int)OPTION_CATEGORY._END; i++)
         {
             m_dicInfoData.Add((OPTION_CATEGORY)i, new List<InfoData>());
             yield return new WaitForSecondsRealtime(Time.unscaledDeltaTime);

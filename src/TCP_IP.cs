@@ -33,7 +33,7 @@ public class CTCP : CommBehavior<byte[]>
     TcpHandlerConfig tcpConfig; // 주소와 포트번호 등을 저장하는 클래스
     private IPEndPoint destIPEndPoint; // 목저지 IP와 포트번호
 
-    private byte[] headerBuffer = new byte[4];
+    private byte[] headerBuffer = new byte[headerSize];
   
     public Socket tcpSocket; // 소켓
     public const int headerSize = 4;
