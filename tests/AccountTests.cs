@@ -1,4 +1,4 @@
-// J3-J7 account jobs through the player's scene against the licence-server stand-in, which refuses
+// Account jobs through the player's scene against the licence-server stand-in, which refuses
 // every request; what follows a successful reply begins behind the check: the test hands
 // NetworkManager's reply handler a success reply.
 using System.Linq;

@@ -6,7 +6,7 @@ using AssetBundles;
 using UnityEngine;
 using Xunit;
 
-// J21 asset-bundle load operations, and J10's bundle decisions (version check, client data).
+// Asset-bundle load operations, and the install's bundle decisions (version check, client data).
 public class AssetBundleTests : IDisposable
 {
     readonly string m_Root = Path.Combine(Path.GetTempPath(), "abtests-" + Guid.NewGuid().ToString("N"));

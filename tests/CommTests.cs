@@ -1,4 +1,4 @@
-// J15 TcpTestScript with CTCP against a test listener on 127.0.0.1:13001, J16 LcmTestScript in a scene.
+// TcpTestScript with CTCP against a test listener on 127.0.0.1:13001, LcmTestScript in a scene.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// J21: MonoSingleton registry and release through the player's scene, MLog, MParse, ApiTestScript.
+// MonoSingleton registry and release through the player's scene, MLog, MParse, ApiTestScript.
 using System.Globalization;
 using System.Linq;
 using Single;

@@ -1,4 +1,4 @@
-// J8 licence checks through the player's scene: the dongle, the local licence file and the warning
+// Licence checks through the player's scene: the dongle, the local licence file and the warning
 // all refuse here. What follows a dongle login begins behind the check.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J19 option data: MData rows per category, option ID parsing, InfoData/InfoDataManager queries, and
+// Option data: MData rows per category, option ID parsing, InfoData/InfoDataManager queries, and
 // LauncherManager's option calls through the player's scene.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// J13 remote control: a controller of the test's own on 127.0.0.1 sends commands to the launcher's
+// Remote control: a controller of the test's own on 127.0.0.1 sends commands to the launcher's
 // SimulatorControlManager and reads its answers.
 using System;
 using System.IO;

@@ -7,7 +7,7 @@ using Xunit;
 
 public class RosTests
 {
-    // J17: a publisher and a subscriber of each handler meet through the rosbridge relay on 127.0.0.1.
+    // A publisher and a subscriber of each handler meet through the rosbridge relay on 127.0.0.1.
     // Rules: ReadMessage is false while nothing came; the publisher's frameID goes into the header of messages that have one.
     [Theory]
     [InlineData("gps"), InlineData("lidar"), InlineData("image")]

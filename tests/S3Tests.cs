@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J9: S3Loader's list of simulator releases, read page by page from the bucket of the web root.
+// S3Loader's list of simulator releases, read page by page from the bucket of the web root.
 public class S3Tests : IDisposable
 {
     readonly string m_Root = Path.Combine(Path.GetTempPath(), "s3tests-" + Guid.NewGuid().ToString("N"));

@@ -1,4 +1,4 @@
-// J11 start and delete of a simulator version, J12 scenario runner, default scenarios, upload and MGEO,
+// Start and delete of a simulator version, the scenario runner, default scenarios, upload and MGEO,
 // through the player's scene behind the licence check (user info and options set, SIMULATOR opened).
 using System;
 using System.IO;
@@ -44,7 +44,7 @@ public class SimulatorStartTests
     static void Click(LauncherFixture f, string path) => EventSystem.Click(f.Scene.Find("SIMULATOR/" + path));
     const string InstalledItem = "m_trInstallReleaseVersionContent/m_OrigineVersionItem(Clone)/m_BtnVersion", ReleaseItem = "m_ReleaseItem/m_BtnVersion";
 
-    // J11: an installed version without an S3 object starts locally and is deleted. Its state over UDP: RemoteControlTests.
+    // An installed version without an S3 object starts locally and is deleted. Its state over UDP: RemoteControlTests.
     [Fact]
     public void InstalledVersionStartsLocallyWithRunningStateAndProfileThenDeleteSwitchesToInstall()
     {
@@ -73,7 +73,7 @@ public class SimulatorStartTests
         Assert.False(ui.m_BtnDelete.gameObject.activeSelf);
     }
 
-    // J11: a version with an S3 object asks the licence server (refused); its success reply starts it.
+    // A version with an S3 object asks the licence server (refused); its success reply starts it.
     [Fact]
     public void S3VersionStartAsksTheLicenceServerAndTheSuccessReplyStartsIt()
     {
@@ -107,7 +107,7 @@ public class SimulatorStartTests
         Assert.Equal(new[] { Sim }, Directory.GetDirectories(Path.Combine(f.Data, "Project", "Simulator")).Select(Path.GetFileName));
     }
 
-    // J12: the server's runner version picks the S3 runner; download dialog, unzip, start with key and user index.
+    // The server's runner version picks the S3 runner; download dialog, unzip, start with key and user index.
     [Fact]
     public void ScenarioRunnerOfTheServersVersionInstallsThroughTheDialogAndStartsWithKeyAndUser()
     {
@@ -134,7 +134,7 @@ public class SimulatorStartTests
         Assert.Equal("RK 7", File.ReadAllText(args).Trim());
     }
 
-    // J12: installing saves the default scenarios of enabled maps; the upload button puts the saved files into the bucket.
+    // Installing saves the default scenarios of enabled maps; the upload button puts the saved files into the bucket.
     [Fact]
     public void InstallSavesDefaultScenariosOfEnabledMapsAndUploadPutsThemIntoTheBucket()
     {
@@ -161,7 +161,7 @@ public class SimulatorStartTests
         Assert.True(f.Until(() => File.Exists(Path.Combine(bucket, "Sub", "c.json")) && Read(Path.Combine(bucket, "a.json")) == "edited"));
     }
 
-    // J10: InstallProject unzips the version it is given, downloaded or not.
+    // InstallProject unzips the version it is given, downloaded or not.
     [Fact]
     public void InstallUnzipsTheGivenVersionsZip()
     {
@@ -178,7 +178,7 @@ public class SimulatorStartTests
     // The stand-in bucket holds a file open while a put writes it.
     static string Read(string path) { try { return File.ReadAllText(path); } catch (IOException) { return null; } }
 
-    // J12: the ScenarioRunner tab downloads and unzips the MGEO viewer; co_MgeoDatadown fetches enabled maps' MGEO data.
+    // The ScenarioRunner tab downloads and unzips the MGEO viewer; co_MgeoDatadown fetches enabled maps' MGEO data.
     [Fact]
     public void MgeoViewerInstallsInTheScenarioRunnerTabAndMgeoDataOfEnabledMapsUnzipsAfterItsDownload()
     {

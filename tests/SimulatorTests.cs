@@ -1,4 +1,4 @@
-// J9 simulator screen, J10 install and J2 update run through the player's scene, on a web root made
+// Simulator screen, install and the update run through the player's scene, on a web root made
 // by WebRootData. The screen is reached behind the licence check (WebRootData.OpenSimulator).
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// J1 start-up and J14 notice alarm / debug overlay through the player's scene.
+// Start-up and the notice alarm / debug overlay through the player's scene.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

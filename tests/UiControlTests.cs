@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// J20: UI controls and theme.
+// UI controls and theme.
 public class UiControlTests
 {
     static readonly Color32 Normal = new Color32(10, 10, 10, 255), Highlight = new Color32(20, 20, 20, 255),
